@@ -7,8 +7,7 @@ using RWCustom;
 using BepInEx;
 using Random = UnityEngine.Random;
 using static PlayerGraphics;
-using Player = global::Player;
-using QuirrelCat.code.QuirrelFeatures;
+using static QuirrelCat.code.QuirrelFeatures;
 
 
 namespace Selroza.QuirrelCat.code.Quirrel
