@@ -6,18 +6,11 @@ using System.Reflection;
 namespace BepInEx
 {
     [AttributeUsage(AttributeTargets.Class)]
-    public class BepInPlugin : Attribute
+    public class BepInPlugin(string GUID, string Name, string Version) : Attribute
     {
-        public string GUID;
-        public string Name;
-        public string Version;
-
-        public BepInPlugin(string GUID, string Name, string Version)
-        {
-            this.GUID = GUID;
-            this.Name = Name;
-            this.Version = Version;
-        }
+        public string GUID = GUID;
+        public string Name = Name;
+        public string Version = Version;
     }
 
     public class BaseUnityPlugin : UnityEngine.MonoBehaviour

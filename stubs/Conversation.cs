@@ -7,45 +7,29 @@ public interface IOwnAConversation
     RainWorld rainWorld { get; }
 }
 
-public class Conversation
+public class Conversation(IOwnAConversation interfaceOwner, Conversation.ID id, HUD.DialogBox dialogBox)
 {
-    public class ID : ExtEnum<ID>
+    public class ID(string value, bool register = false) : ExtEnum<ID>(value, register)
     {
         public static readonly ID MoonFirstPostMarkConversation = new ID("MoonFirstPostMarkConversation", true);
         public static readonly ID MoonSecondPostMarkConversation = new ID("MoonSecondPostMarkConversation", true);
         public static readonly ID Moon_Misc_Item = new ID("Moon_Misc_Item", true);
-
-        public ID(string value, bool register = false) : base(value, register)
-        {
-        }
     }
 
-    public class DialogueEvent
+    public class DialogueEvent(Conversation owner, int initialWait)
     {
-        public Conversation owner;
-        public int initialWait;
-
-        public DialogueEvent(Conversation owner, int initialWait)
-        {
-            this.owner = owner;
-            this.initialWait = initialWait;
-        }
+        public Conversation owner = owner;
+        public int initialWait = initialWait;
 
         public virtual void Activate()
         {
         }
     }
 
-    public class TextEvent : DialogueEvent
+    public class TextEvent(Conversation owner, int initialWait, string text, int textLinger) : DialogueEvent(owner, initialWait)
     {
-        public string text;
-        public int textLinger;
-
-        public TextEvent(Conversation owner, int initialWait, string text, int textLinger) : base(owner, initialWait)
-        {
-            this.text = text;
-            this.textLinger = textLinger;
-        }
+        public string text = text;
+        public int textLinger = textLinger;
 
         public override void Activate()
         {
@@ -53,27 +37,15 @@ public class Conversation
         }
     }
 
-    public class SpecialEvent : DialogueEvent
+    public class SpecialEvent(Conversation owner, int initialWait, string eventName) : DialogueEvent(owner, initialWait)
     {
-        public string eventName;
-
-        public SpecialEvent(Conversation owner, int initialWait, string eventName) : base(owner, initialWait)
-        {
-            this.eventName = eventName;
-        }
+        public string eventName = eventName;
     }
 
-    public IOwnAConversation interfaceOwner;
-    public ID id;
-    public HUD.DialogBox dialogBox;
+    public IOwnAConversation interfaceOwner = interfaceOwner;
+    public ID id = id;
+    public HUD.DialogBox dialogBox = dialogBox;
     public List<DialogueEvent> events = new List<DialogueEvent>();
-
-    public Conversation(IOwnAConversation interfaceOwner, ID id, HUD.DialogBox dialogBox)
-    {
-        this.interfaceOwner = interfaceOwner;
-        this.id = id;
-        this.dialogBox = dialogBox;
-    }
 
     public virtual void AddEvents()
     {
@@ -107,16 +79,10 @@ namespace HUD
 {
     public class DialogBox
     {
-        public class Message
+        public class Message(string text, int linger)
         {
-            public string text;
-            public int linger;
-
-            public Message(string text, int linger)
-            {
-                this.text = text;
-                this.linger = linger;
-            }
+            public string text = text;
+            public int linger = linger;
         }
 
         public List<Message> messages = new List<Message>();

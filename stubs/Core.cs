@@ -47,43 +47,24 @@ public static class AssetManager
     }
 }
 
-public class Configurable<T>
+public class Configurable<T>(T value)
 {
-    public T Value;
-
-    public Configurable(T value)
-    {
-        Value = value;
-    }
+    public T Value = value;
 }
 
-public class SoundID : ExtEnum<SoundID>
+public class SoundID(string value, bool register = false) : ExtEnum<SoundID>(value, register)
 {
     public static readonly SoundID Centipede_Shock = new SoundID("Centipede_Shock", true);
     public static readonly SoundID Spear_Fragment_Bounce = new SoundID("Spear_Fragment_Bounce", true);
     public static readonly SoundID Spear_Bounce_Off_Creauture_Shell = new SoundID("Spear_Bounce_Off_Creauture_Shell", true);
     public static readonly SoundID Slugcat_Stash_Spear_On_Back = new SoundID("Slugcat_Stash_Spear_On_Back", true);
-
-    public SoundID(string value, bool register = false) : base(value, register)
-    {
-    }
 }
 
-public class SlugcatStats
+public class SlugcatStats(SlugcatStats.Name name)
 {
-    public class Name : ExtEnum<Name>
-    {
-        public Name(string value, bool register = false) : base(value, register)
-        {
-        }
-    }
+    public class Name(string value, bool register = false) : ExtEnum<Name>(value, register);
 
-    public Name name;
-
-    public SlugcatStats(Name name)
-    {
-        this.name = name;
-    }
+    public Name name = name;
 }
 
 public class InGameTranslator
@@ -129,19 +110,13 @@ namespace MoreSlugcats
 
 namespace RWCustom
 {
-    public struct IntVector2
+    public struct IntVector2(int x, int y)
     {
-        public int x;
-        public int y;
-
-        public IntVector2(int x, int y)
-        {
-            this.x = x;
-            this.y = y;
-        }
+        public int x = x;
+        public int y = y;
     }
 
-    public struct FloatRect
+    public struct FloatRect(float left, float bottom, float right, float top)
     {
         public enum CornerLabel
         {
@@ -151,34 +126,13 @@ namespace RWCustom
             D
         }
 
-        public float left;
-        public float bottom;
-        public float right;
-        public float top;
-
-        public FloatRect(float left, float bottom, float right, float top)
-        {
-            this.left = left;
-            this.bottom = bottom;
-            this.right = right;
-            this.top = top;
-        }
+        public float left = left;
+        public float bottom = bottom;
+        public float right = right;
+        public float top = top;
 
         // A is top left, then clockwise: B top right, C bottom right, D bottom left.
-        public Vector2 GetCorner(CornerLabel corner)
-        {
-            switch (corner)
-            {
-                case CornerLabel.A:
-                    return new Vector2(left, top);
-                case CornerLabel.B:
-                    return new Vector2(right, top);
-                case CornerLabel.C:
-                    return new Vector2(right, bottom);
-                default:
-                    return new Vector2(left, bottom);
-            }
-        }
+        public Vector2 GetCorner(CornerLabel corner) => new Vector2(corner == CornerLabel.A || corner == CornerLabel.D ? left : right, corner < CornerLabel.C ? top : bottom);
     }
 
     public static class Custom

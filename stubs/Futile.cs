@@ -9,20 +9,12 @@ public class Futile
     public static FAtlasManager atlasManager = new FAtlasManager();
 }
 
-public class FAtlasElement
+public class FAtlasElement(string name, Vector2 uvBottomLeft, Vector2 uvTopRight)
 {
-    public string name;
-    public Vector2 uvBottomLeft;
-    public Vector2 uvTopLeft;
-    public Vector2 uvTopRight;
-
-    public FAtlasElement(string name, Vector2 uvBottomLeft, Vector2 uvTopRight)
-    {
-        this.name = name;
-        this.uvBottomLeft = uvBottomLeft;
-        this.uvTopRight = uvTopRight;
-        uvTopLeft = new Vector2(uvBottomLeft.x, uvTopRight.y);
-    }
+    public string name = name;
+    public Vector2 uvBottomLeft = uvBottomLeft;
+    public Vector2 uvTopLeft = new Vector2(uvBottomLeft.x, uvTopRight.y);
+    public Vector2 uvTopRight = uvTopRight;
 }
 
 public class FAtlasManager
@@ -123,12 +115,6 @@ public class FNode
             container.children.Insert(container.children.IndexOf(other), this);
         }
     }
-
-    public void RemoveFromContainer()
-    {
-        container?.children.Remove(this);
-        container = null;
-    }
 }
 
 public class FContainer : FNode
@@ -137,7 +123,7 @@ public class FContainer : FNode
 
     public void AddChild(FNode node)
     {
-        node.RemoveFromContainer();
+        node.container?.children.Remove(node);
         children.Add(node);
         node.container = this;
     }
@@ -166,18 +152,11 @@ public class FSprite : FFacetElementNode
 
 public class TriangleMesh : FSprite
 {
-    public struct Triangle
+    public struct Triangle(int a, int b, int c)
     {
-        public int a;
-        public int b;
-        public int c;
-
-        public Triangle(int a, int b, int c)
-        {
-            this.a = a;
-            this.b = b;
-            this.c = c;
-        }
+        public int a = a;
+        public int b = b;
+        public int c = c;
     }
 
     public Triangle[] triangles;

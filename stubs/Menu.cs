@@ -11,12 +11,7 @@ namespace Menu
 
     public class MenuScene
     {
-        public class SceneID : ExtEnum<SceneID>
-        {
-            public SceneID(string value, bool register = false) : base(value, register)
-            {
-            }
-        }
+        public class SceneID(string value, bool register = false) : ExtEnum<SceneID>(value, register);
 
         public SceneID sceneID;
         public List<MenuDepthIllustration> depthIllustrations = new List<MenuDepthIllustration>();

@@ -25,6 +25,11 @@ namespace MonoMod.RuntimeDetour
             Run = body;
         }
 
+        // The body named is an instance method of orig's first parameter's type, called open on it.
+        public HookChain(string body) : this((TOrig)Delegate.CreateDelegate(typeof(TOrig), typeof(TOrig).GetMethod("Invoke").GetParameters()[0].ParameterType.GetMethod(body, BindingFlags.Instance | BindingFlags.NonPublic)))
+        {
+        }
+
         public void Add(THook hook)
         {
             hooks.Add(hook);
@@ -136,11 +141,7 @@ namespace MonoMod.RuntimeDetour
                 {
                     case null: gen.Emit(op); break;
                     case int v: gen.Emit(op, v); break;
-                    case long v: gen.Emit(op, v); break;
                     case float v: gen.Emit(op, v); break;
-                    case double v: gen.Emit(op, v); break;
-                    case sbyte v: gen.Emit(op, v); break;
-                    case byte v: gen.Emit(op, v); break;
                     case string v: gen.Emit(op, v); break;
                     case Instruction v: gen.Emit(op, labels[v]); break;
                     case Instruction[] v: gen.Emit(op, v.Select(t => labels[t]).ToArray()); break;

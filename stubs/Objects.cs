@@ -15,7 +15,6 @@ public interface IDrawable
 
 public class RoomPalette
 {
-    public Color blackColor = new Color(0f, 0f, 0f);
 }
 
 public class UpdatableAndDeletable
@@ -35,9 +34,6 @@ public class UpdatableAndDeletable
 
 public class CosmeticSprite : UpdatableAndDeletable, IDrawable
 {
-    public Vector2 pos;
-    public Vector2 vel;
-
     public virtual void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
     {
         sLeaser.sprites = new FSprite[0];
@@ -56,22 +52,12 @@ public class CosmeticSprite : UpdatableAndDeletable, IDrawable
     }
 }
 
-public class Spark : CosmeticSprite
+public class Spark(Vector2 pos, Vector2 vel, Color color, object lizard, int standardLifeTime, int exceptionalLifeTime) : CosmeticSprite
 {
-    public Color color;
-    public int life;
-
-    public Spark(Vector2 pos, Vector2 vel, Color color, object lizard, int standardLifeTime, int exceptionalLifeTime)
-    {
-        this.pos = pos;
-        this.vel = vel;
-        this.color = color;
-        life = standardLifeTime;
-    }
+    public int life = standardLifeTime;
 
     public override void Update(bool eu)
     {
-        pos += vel;
         if (--life <= 0)
         {
             Destroy();
@@ -81,22 +67,9 @@ public class Spark : CosmeticSprite
 
 public class Explosion
 {
-    public class ExplosionLight : UpdatableAndDeletable
+    public class ExplosionLight(Vector2 pos, float rad, float alpha, int lifeTime, Color color) : UpdatableAndDeletable
     {
-        public Vector2 pos;
-        public float rad;
-        public float alpha;
-        public int life;
-        public Color color;
-
-        public ExplosionLight(Vector2 pos, float rad, float alpha, int lifeTime, Color color)
-        {
-            this.pos = pos;
-            this.rad = rad;
-            this.alpha = alpha;
-            life = lifeTime;
-            this.color = color;
-        }
+        public int life = lifeTime;
 
         public override void Update(bool eu)
         {
@@ -108,62 +81,35 @@ public class Explosion
     }
 }
 
-public struct WorldCoordinate
+public struct WorldCoordinate(int room, int x, int y, int abstractNode)
 {
-    public int room;
-    public int x;
-    public int y;
-    public int abstractNode;
-
-    public WorldCoordinate(int room, int x, int y, int abstractNode)
-    {
-        this.room = room;
-        this.x = x;
-        this.y = y;
-        this.abstractNode = abstractNode;
-    }
+    public int room = room;
+    public int x = x;
+    public int y = y;
+    public int abstractNode = abstractNode;
 }
 
-public struct EntityID
+public struct EntityID(int spawner, int number)
 {
-    public int spawner;
-    public int number;
-
-    public EntityID(int spawner, int number)
-    {
-        this.spawner = spawner;
-        this.number = number;
-    }
+    public int spawner = spawner;
+    public int number = number;
 }
 
-public class AbstractPhysicalObject
+public class AbstractPhysicalObject(World world, AbstractPhysicalObject.AbstractObjectType type, PhysicalObject realizedObject, WorldCoordinate pos, EntityID ID)
 {
-    public class AbstractObjectType : ExtEnum<AbstractObjectType>
+    public class AbstractObjectType(string value, bool register = false) : ExtEnum<AbstractObjectType>(value, register)
     {
         public static readonly AbstractObjectType Creature = new AbstractObjectType("Creature", true);
         public static readonly AbstractObjectType VultureMask = new AbstractObjectType("VultureMask", true);
         public static readonly AbstractObjectType NSHSwarmer = new AbstractObjectType("NSHSwarmer", true);
         public static readonly AbstractObjectType Spear = new AbstractObjectType("Spear", true);
-
-        public AbstractObjectType(string value, bool register = false) : base(value, register)
-        {
-        }
     }
 
-    public World world;
-    public AbstractObjectType type;
-    public PhysicalObject realizedObject;
-    public WorldCoordinate pos;
-    public EntityID ID;
-
-    public AbstractPhysicalObject(World world, AbstractObjectType type, PhysicalObject realizedObject, WorldCoordinate pos, EntityID ID)
-    {
-        this.world = world;
-        this.type = type;
-        this.realizedObject = realizedObject;
-        this.pos = pos;
-        this.ID = ID;
-    }
+    public World world = world;
+    public AbstractObjectType type = type;
+    public PhysicalObject realizedObject = realizedObject;
+    public WorldCoordinate pos = pos;
+    public EntityID ID = ID;
 
     public AbstractRoom Room => world.GetAbstractRoom(pos.room);
 
@@ -191,25 +137,15 @@ public class AbstractPhysicalObject
     internal static bool UsesAPersistantTrackerBody(AbstractPhysicalObject abs) => false;
 }
 
-public class BodyChunk
+public class BodyChunk(PhysicalObject owner, int index, Vector2 pos, float rad, float mass)
 {
-    public PhysicalObject owner;
-    public int index;
-    public Vector2 pos;
-    public Vector2 lastPos;
+    public PhysicalObject owner = owner;
+    public int index = index;
+    public Vector2 pos = pos;
+    public Vector2 lastPos = pos;
     public Vector2 vel;
-    public float rad;
-    public float mass;
-
-    public BodyChunk(PhysicalObject owner, int index, Vector2 pos, float rad, float mass)
-    {
-        this.owner = owner;
-        this.index = index;
-        this.pos = pos;
-        lastPos = pos;
-        this.rad = rad;
-        this.mass = mass;
-    }
+    public float rad = rad;
+    public float mass = mass;
 
     // Moves by the velocity; a move into a solid tile stops the chunk there and is an impact.
     public void Update()
@@ -289,14 +225,9 @@ public class PhysicalObject : UpdatableAndDeletable
     }
 }
 
-public class GraphicsModule : IDrawable
+public class GraphicsModule(PhysicalObject owner) : IDrawable
 {
-    public PhysicalObject owner;
-
-    public GraphicsModule(PhysicalObject owner)
-    {
-        this.owner = owner;
-    }
+    public PhysicalObject owner = owner;
 
     public virtual void Update()
     {
@@ -320,13 +251,9 @@ public class GraphicsModule : IDrawable
     }
 }
 
-public class PlayerCarryableItem : PhysicalObject
+public class PlayerCarryableItem(AbstractPhysicalObject abstractPhysicalObject) : PhysicalObject(abstractPhysicalObject)
 {
     public int forbiddenToPlayer;
-
-    public PlayerCarryableItem(AbstractPhysicalObject abstractPhysicalObject) : base(abstractPhysicalObject)
-    {
-    }
 
     public void Forbid()
     {
@@ -334,21 +261,12 @@ public class PlayerCarryableItem : PhysicalObject
     }
 }
 
-public class Weapon : PlayerCarryableItem
-{
-    public Weapon(AbstractPhysicalObject abstractPhysicalObject) : base(abstractPhysicalObject)
-    {
-    }
-}
+public class Weapon(AbstractPhysicalObject abstractPhysicalObject) : PlayerCarryableItem(abstractPhysicalObject);
 
-public class Spear : Weapon
+public class Spear(AbstractPhysicalObject abstractPhysicalObject, World world) : Weapon(abstractPhysicalObject)
 {
     public float spearDamageBonus = 1f;
     public Creature stuckInObject;
-
-    public Spear(AbstractPhysicalObject abstractPhysicalObject, World world) : base(abstractPhysicalObject)
-    {
-    }
 
     public bool HitSomething(SharedPhysics.CollisionResult result, bool eu)
     {
@@ -375,31 +293,19 @@ public class Spear : Weapon
 
 public class VultureMask : PlayerCarryableItem, IDrawable
 {
-    public class MaskType : ExtEnum<MaskType>
+    public class MaskType(string value, bool register = false) : ExtEnum<MaskType>(value, register)
     {
         public static readonly MaskType NORMAL = new MaskType("NORMAL", true);
         public static readonly MaskType KING = new MaskType("KING", true);
         public static readonly MaskType SCAVKING = new MaskType("SCAVKING", true);
-
-        public MaskType(string value, bool register = false) : base(value, register)
-        {
-        }
     }
 
-    public class AbstractVultureMask : AbstractPhysicalObject
+    public class AbstractVultureMask(World world, PhysicalObject obj, WorldCoordinate pos, EntityID ID, int colorSeed, bool king, bool scavKing = false, string spriteOverride = "") : AbstractPhysicalObject(world, AbstractObjectType.VultureMask, obj, pos, ID)
     {
-        public int colorSeed;
-        public bool king;
-        public bool scavKing;
-        public string spriteOverride;
-
-        public AbstractVultureMask(World world, PhysicalObject obj, WorldCoordinate pos, EntityID ID, int colorSeed, bool king, bool scavKing = false, string spriteOverride = "") : base(world, AbstractObjectType.VultureMask, obj, pos, ID)
-        {
-            this.colorSeed = colorSeed;
-            this.king = king;
-            this.scavKing = scavKing;
-            this.spriteOverride = spriteOverride;
-        }
+        public int colorSeed = colorSeed;
+        public bool king = king;
+        public bool scavKing = scavKing;
+        public string spriteOverride = spriteOverride;
 
         public override void Realize()
         {
@@ -483,12 +389,7 @@ namespace MoreSlugcats
     }
 }
 
-public class NSHSwarmer : PhysicalObject
-{
-    public NSHSwarmer(AbstractPhysicalObject abstractPhysicalObject) : base(abstractPhysicalObject)
-    {
-    }
-}
+public class NSHSwarmer(AbstractPhysicalObject abstractPhysicalObject) : PhysicalObject(abstractPhysicalObject);
 
 public static class CreatureTemplate
 {
@@ -528,22 +429,11 @@ public class LizardAI : IUseARelationshipTracker
 
 public static class SharedPhysics
 {
-    public struct CollisionResult
+    public struct CollisionResult(PhysicalObject obj, BodyChunk chunk, PhysicalObject.Appendage.Pos onAppendagePos, bool hitSomething, Vector2 collisionPoint)
     {
-        public PhysicalObject obj;
-        public BodyChunk chunk;
-        public PhysicalObject.Appendage.Pos onAppendagePos;
-        public bool hitSomething;
-        public Vector2 collisionPoint;
-
-        public CollisionResult(PhysicalObject obj, BodyChunk chunk, PhysicalObject.Appendage.Pos onAppendagePos, bool hitSomething, Vector2 collisionPoint)
-        {
-            this.obj = obj;
-            this.chunk = chunk;
-            this.onAppendagePos = onAppendagePos;
-            this.hitSomething = hitSomething;
-            this.collisionPoint = collisionPoint;
-        }
+        public PhysicalObject obj = obj;
+        public BodyChunk chunk = chunk;
+        public PhysicalObject.Appendage.Pos onAppendagePos = onAppendagePos;
     }
 
     // Walks the line a pixel at a time and gives the first solid tile it enters.

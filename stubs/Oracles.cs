@@ -28,13 +28,9 @@ public class Oracle : PhysicalObject
     }
 }
 
-public class OracleGraphics : GraphicsModule
+public class OracleGraphics(PhysicalObject ow) : GraphicsModule(ow)
 {
     public GenericBodyPart[] hands = { new GenericBodyPart(), new GenericBodyPart() };
-
-    public OracleGraphics(PhysicalObject ow) : base(ow)
-    {
-    }
 
     // The hands hang either side of the body.
     public override void Update()
@@ -47,15 +43,10 @@ public class OracleGraphics : GraphicsModule
     }
 }
 
-public class OracleBehavior : IOwnAConversation
+public class OracleBehavior(Oracle oracle) : IOwnAConversation
 {
-    public Oracle oracle;
+    public Oracle oracle = oracle;
     public Player player;
-
-    public OracleBehavior(Oracle oracle)
-    {
-        this.oracle = oracle;
-    }
 
     public RainWorld rainWorld => oracle.room.game.rainWorld;
 
@@ -81,48 +72,30 @@ public class OracleBehavior : IOwnAConversation
 
 public class SSOracleBehavior : OracleBehavior
 {
-    public class Action : ExtEnum<Action>
+    public class Action(string value, bool register = false) : ExtEnum<Action>(value, register)
     {
         public static readonly Action General_Idle = new Action("General_Idle", true);
         public static readonly Action MeetWhite_Shocked = new Action("MeetWhite_Shocked", true);
         public static readonly Action General_GiveMark = new Action("General_GiveMark", true);
-
-        public Action(string value, bool register = false) : base(value, register)
-        {
-        }
     }
 
-    public class MovementBehavior : ExtEnum<MovementBehavior>
+    public class MovementBehavior(string value, bool register = false) : ExtEnum<MovementBehavior>(value, register)
     {
         public static readonly MovementBehavior Idle = new MovementBehavior("Idle", true);
         public static readonly MovementBehavior Talk = new MovementBehavior("Talk", true);
-
-        public MovementBehavior(string value, bool register = false) : base(value, register)
-        {
-        }
     }
 
-    public class SubBehavior
+    public class SubBehavior(SSOracleBehavior owner, SSOracleBehavior.SubBehavior.SubBehavID ID)
     {
-        public class SubBehavID : ExtEnum<SubBehavID>
+        public class SubBehavID(string value, bool register = false) : ExtEnum<SubBehavID>(value, register)
         {
             public static readonly SubBehavID General = new SubBehavID("General", true);
             public static readonly SubBehavID MeetWhite = new SubBehavID("MeetWhite", true);
-
-            public SubBehavID(string value, bool register = false) : base(value, register)
-            {
-            }
         }
 
-        public SSOracleBehavior owner;
-        public SubBehavID ID;
+        public SSOracleBehavior owner = owner;
+        public SubBehavID ID = ID;
         public bool Gravity;
-
-        public SubBehavior(SSOracleBehavior owner, SubBehavID ID)
-        {
-            this.owner = owner;
-            this.ID = ID;
-        }
 
         public Oracle oracle => owner.oracle;
         public Player player => owner.player;
@@ -143,28 +116,17 @@ public class SSOracleBehavior : OracleBehavior
         }
     }
 
-    public class ConversationBehavior : SubBehavior
+    public class ConversationBehavior(SSOracleBehavior owner, SubBehavior.SubBehavID ID, Conversation.ID convoID) : SubBehavior(owner, ID)
     {
-        public Conversation.ID convoID;
-
-        public ConversationBehavior(SSOracleBehavior owner, SubBehavID ID, Conversation.ID convoID) : base(owner, ID)
-        {
-            this.convoID = convoID;
-        }
+        public Conversation.ID convoID = convoID;
     }
 
     public class PebblesConversation : Conversation
     {
-        public class PauseAndWaitForStillEvent : DialogueEvent
+        public class PauseAndWaitForStillEvent(Conversation owner, ConversationBehavior convBehav, int pauseFrames) : DialogueEvent(owner, 0)
         {
-            public ConversationBehavior convBehav;
-            public int pauseFrames;
-
-            public PauseAndWaitForStillEvent(Conversation owner, ConversationBehavior convBehav, int pauseFrames) : base(owner, 0)
-            {
-                this.convBehav = convBehav;
-                this.pauseFrames = pauseFrames;
-            }
+            public ConversationBehavior convBehav = convBehav;
+            public int pauseFrames = pauseFrames;
         }
 
         public SSOracleBehavior owner;
@@ -297,17 +259,13 @@ public class SLOrcacleState
     public int playerEncountersWithMark;
 }
 
-public class SLOracleBehaviorHasMark : OracleBehavior
+public class SLOracleBehaviorHasMark(Oracle oracle) : OracleBehavior(oracle)
 {
-    public class MiscItemType : ExtEnum<MiscItemType>
+    public class MiscItemType(string value, bool register = false) : ExtEnum<MiscItemType>(value, register)
     {
         public static readonly MiscItemType NA = new MiscItemType("NA", true);
         public static readonly MiscItemType Spear = new MiscItemType("Spear", true);
         public static readonly MiscItemType VultureMask = new MiscItemType("VultureMask", true);
-
-        public MiscItemType(string value, bool register = false) : base(value, register)
-        {
-        }
     }
 
     public class MoonConversation : Conversation
@@ -334,10 +292,6 @@ public class SLOracleBehaviorHasMark : OracleBehavior
 
     public SLOrcacleState State = new SLOrcacleState();
     public MoonConversation currentConversation;
-
-    public SLOracleBehaviorHasMark(Oracle oracle) : base(oracle)
-    {
-    }
 
     public void InitateConversation() => On.SLOracleBehaviorHasMark.InitateConversationChain.Run(this);
 

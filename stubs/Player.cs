@@ -9,25 +9,15 @@ public class GenericBodyPart
     public Vector2 lastPos;
 }
 
-public class PlayerState
+public class PlayerState(int playerNumber)
 {
-    public int playerNumber;
+    public int playerNumber = playerNumber;
     public bool permaDead;
-
-    public PlayerState(int playerNumber)
-    {
-        this.playerNumber = playerNumber;
-    }
 }
 
-public class AbstractCreature : AbstractPhysicalObject
+public class AbstractCreature(World world, WorldCoordinate pos, EntityID ID, int playerNumber) : AbstractPhysicalObject(world, AbstractObjectType.Creature, null, pos, ID)
 {
-    public PlayerState state;
-
-    public AbstractCreature(World world, WorldCoordinate pos, EntityID ID, int playerNumber) : base(world, AbstractObjectType.Creature, null, pos, ID)
-    {
-        state = new PlayerState(playerNumber);
-    }
+    public PlayerState state = new PlayerState(playerNumber);
 
     public Creature realizedCreature => realizedObject as Creature;
 
@@ -37,31 +27,20 @@ public class AbstractCreature : AbstractPhysicalObject
     }
 }
 
-public class Creature : PhysicalObject
+public class Creature(AbstractCreature abstractCreature) : PhysicalObject(abstractCreature)
 {
-    public class DamageType : ExtEnum<DamageType>
+    public class DamageType(string value, bool register = false) : ExtEnum<DamageType>(value, register)
     {
         public static readonly DamageType Blunt = new DamageType("Blunt", true);
         public static readonly DamageType Stab = new DamageType("Stab", true);
         public static readonly DamageType Explosion = new DamageType("Explosion", true);
-
-        public DamageType(string value, bool register = false) : base(value, register)
-        {
-        }
     }
 
-    public class Grasp
+    public class Grasp(Creature grabber, PhysicalObject grabbed, int graspUsed)
     {
-        public Creature grabber;
-        public PhysicalObject grabbed;
-        public int graspUsed;
-
-        public Grasp(Creature grabber, PhysicalObject grabbed, int graspUsed)
-        {
-            this.grabber = grabber;
-            this.grabbed = grabbed;
-            this.graspUsed = graspUsed;
-        }
+        public Creature grabber = grabber;
+        public PhysicalObject grabbed = grabbed;
+        public int graspUsed = graspUsed;
 
         public void Release()
         {
@@ -77,10 +56,6 @@ public class Creature : PhysicalObject
     public int stun;
     public bool dead;
     public float health = 1f;
-
-    public Creature(AbstractCreature abstractCreature) : base(abstractCreature)
-    {
-    }
 
     public bool Consious => !dead && stun <= 0;
 
@@ -122,26 +97,18 @@ public class Creature : PhysicalObject
 
 public class Player : Creature
 {
-    public class AnimationIndex : ExtEnum<AnimationIndex>
+    public class AnimationIndex(string value, bool register = false) : ExtEnum<AnimationIndex>(value, register)
     {
         public static readonly AnimationIndex None = new AnimationIndex("None", true);
         public static readonly AnimationIndex Roll = new AnimationIndex("Roll", true);
-
-        public AnimationIndex(string value, bool register = false) : base(value, register)
-        {
-        }
     }
 
-    public class BodyModeIndex : ExtEnum<BodyModeIndex>
+    public class BodyModeIndex(string value, bool register = false) : ExtEnum<BodyModeIndex>(value, register)
     {
         public static readonly BodyModeIndex Default = new BodyModeIndex("Default", true);
         public static readonly BodyModeIndex Stand = new BodyModeIndex("Stand", true);
         public static readonly BodyModeIndex Crawl = new BodyModeIndex("Crawl", true);
         public static readonly BodyModeIndex Swimming = new BodyModeIndex("Swimming", true);
-
-        public BodyModeIndex(string value, bool register = false) : base(value, register)
-        {
-        }
     }
 
     public enum ObjectGrabability
@@ -150,24 +117,14 @@ public class Player : Creature
         OneHand
     }
 
-    public struct InputPackage
+    public struct InputPackage(int x, int y, bool jmp, bool pckp)
     {
-        public int x;
-        public int y;
-        public bool jmp;
-        public bool pckp;
-        public Vector2 analogueDir;
-        public int downDiagonal;
-
-        public InputPackage(int x, int y, bool jmp, bool pckp)
-        {
-            this.x = x;
-            this.y = y;
-            this.jmp = jmp;
-            this.pckp = pckp;
-            analogueDir = new Vector2(x, y).normalized;
-            downDiagonal = y < 0 ? x : 0;
-        }
+        public int x = x;
+        public int y = y;
+        public bool jmp = jmp;
+        public bool pckp = pckp;
+        public Vector2 analogueDir = new Vector2(x, y).normalized;
+        public int downDiagonal = y < 0 ? x : 0;
     }
 
     public class SlugOnBack
@@ -361,22 +318,11 @@ public class PlayerGraphics : GraphicsModule
         sLeaser.sprites[1].SetPosition(Vector2.Lerp(drawPositions[1, 1], drawPositions[1, 0], timeStacker) - camPos);
         sLeaser.sprites[3].SetPosition(Vector2.Lerp(head.lastPos, head.pos, timeStacker) - camPos);
         sLeaser.sprites[9].SetPosition(sLeaser.sprites[3].GetPosition());
-        TriangleMesh tailMesh = sLeaser.sprites[2] as TriangleMesh;
-        for (int i = 0; i < tailMesh.vertices.Length; i++)
-        {
-            TailSegment segment = tail[Math.Min(i / 4, tail.Length - 1)];
-            tailMesh.MoveVertice(i, Vector2.Lerp(segment.lastPos, segment.pos, timeStacker) - camPos);
-        }
     }
 
     public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette) => On.PlayerGraphics.ApplyPaletteChain.Run(this, sLeaser, rCam, palette);
 
     internal void ApplyPaletteBody(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette)
     {
-        for (int i = 0; i < 12; i++)
-        {
-            sLeaser.sprites[i].color = Color.white;
-        }
-        sLeaser.sprites[9].color = palette.blackColor;
     }
 }

@@ -46,16 +46,10 @@ namespace SlugBase
 
 namespace SlugBase.Features
 {
-    public class PlayerFeature<T>
+    public class PlayerFeature<T>(string id, Func<JsonElement, T> factory)
     {
-        public string id;
-        public Func<JsonElement, T> factory;
-
-        public PlayerFeature(string id, Func<JsonElement, T> factory)
-        {
-            this.id = id;
-            this.factory = factory;
-        }
+        public string id = id;
+        public Func<JsonElement, T> factory = factory;
 
         public bool TryGet(Player player, out T value)
         {
@@ -79,14 +73,9 @@ namespace SlugBase.Features
 
 namespace SlugBase.DataTypes
 {
-    public class PlayerColor
+    public class PlayerColor(string name)
     {
-        public string name;
-
-        public PlayerColor(string name)
-        {
-            this.name = name;
-        }
+        public string name = name;
 
         // The colour named in the character's "custom_colors" list as {"name", "story": "RRGGBB"};
         // white when the character has none of that name.

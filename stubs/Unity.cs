@@ -3,16 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-    public struct Vector2
+    public struct Vector2(float x, float y)
     {
-        public float x;
-        public float y;
-
-        public Vector2(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-        }
+        public float x = x;
+        public float y = y;
 
         public static Vector2 zero => new Vector2(0f, 0f);
         public static Vector2 up => new Vector2(0f, 1f);
@@ -52,29 +46,14 @@ namespace UnityEngine
         }
     }
 
-    public struct Color
+    public struct Color(float r, float g, float b, float a = 1f)
     {
-        public float r;
-        public float g;
-        public float b;
-        public float a;
-
-        public Color(float r, float g, float b, float a = 1f)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
+        public float r = r;
+        public float g = g;
+        public float b = b;
+        public float a = a;
 
         public static Color white => new Color(1f, 1f, 1f);
-
-        public static bool operator ==(Color c, Color d) => c.r == d.r && c.g == d.g && c.b == d.b && c.a == d.a;
-        public static bool operator !=(Color c, Color d) => !(c == d);
-
-        public override bool Equals(object obj) => obj is Color c && c == this;
-        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 
     public static class Mathf

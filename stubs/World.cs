@@ -5,56 +5,35 @@ using System.Linq;
 using RWCustom;
 using UnityEngine;
 
-public class ProcessManager
+public class ProcessManager(RainWorld rainWorld)
 {
-    public RainWorld rainWorld;
+    public RainWorld rainWorld = rainWorld;
     public float fadeToBlack = 1f;
-
-    public ProcessManager(RainWorld rainWorld)
-    {
-        this.rainWorld = rainWorld;
-    }
 }
 
-public class SaveState
+public class SaveState(SlugcatStats.Name saveStateNumber, int cycleNumber)
 {
     public class MiscWorldSaveData
     {
         public int SSaiConversationsHad;
     }
 
-    public SlugcatStats.Name saveStateNumber;
-    public int cycleNumber;
+    public SlugcatStats.Name saveStateNumber = saveStateNumber;
+    public int cycleNumber = cycleNumber;
     public MiscWorldSaveData miscWorldSaveData = new MiscWorldSaveData();
     public int karmaCap = 4;
     public bool theMark;
-
-    public SaveState(SlugcatStats.Name saveStateNumber, int cycleNumber)
-    {
-        this.saveStateNumber = saveStateNumber;
-        this.cycleNumber = cycleNumber;
-    }
 }
 
-public class GameSession
+public class GameSession(RainWorldGame game)
 {
-    public RainWorldGame game;
-
-    public GameSession(RainWorldGame game)
-    {
-        this.game = game;
-    }
+    public RainWorldGame game = game;
 }
 
-public class StoryGameSession : GameSession
+public class StoryGameSession(RainWorldGame game, SlugcatStats.Name character, int cycleNumber) : GameSession(game)
 {
-    public SaveState saveState;
+    public SaveState saveState = new SaveState(character, cycleNumber);
     public List<AbstractPhysicalObject> persistentTrackers = new List<AbstractPhysicalObject>();
-
-    public StoryGameSession(RainWorldGame game, SlugcatStats.Name character, int cycleNumber) : base(game)
-    {
-        saveState = new SaveState(character, cycleNumber);
-    }
 
     public void AddNewPersistentTracker(AbstractPhysicalObject obj)
     {
@@ -94,19 +73,13 @@ public class RoomSpecificScript
     }
 }
 
-public class AbstractRoom
+public class AbstractRoom(string name, int index)
 {
-    public string name;
-    public int index;
+    public string name = name;
+    public int index = index;
     public bool firstTimeRealized = true;
     public Room realizedRoom;
     public List<AbstractPhysicalObject> entities = new List<AbstractPhysicalObject>();
-
-    public AbstractRoom(string name, int index)
-    {
-        this.name = name;
-        this.index = index;
-    }
 
     public void AddEntity(AbstractPhysicalObject entity)
     {
@@ -114,16 +87,11 @@ public class AbstractRoom
     }
 }
 
-public class World
+public class World(RainWorldGame game)
 {
-    public RainWorldGame game;
+    public RainWorldGame game = game;
     public RainCycle rainCycle;
     public List<AbstractRoom> abstractRooms = new List<AbstractRoom>();
-
-    public World(RainWorldGame game)
-    {
-        this.game = game;
-    }
 
     public AbstractRoom GetAbstractRoom(int index) => abstractRooms[index];
 
@@ -236,7 +204,7 @@ public class Room
     }
 }
 
-public class RoomCamera
+public class RoomCamera(RainWorldGame game)
 {
     public class SpriteLeaser
     {
@@ -250,18 +218,13 @@ public class RoomCamera
         }
     }
 
-    public RainWorldGame game;
+    public RainWorldGame game = game;
     public Room room;
     public Vector2 pos;
     public HUD.HUD hud = new HUD.HUD();
     public RoomPalette currentPalette = new RoomPalette();
     public Dictionary<string, FContainer> containers = new Dictionary<string, FContainer>();
     public Dictionary<IDrawable, SpriteLeaser> spriteLeasers = new Dictionary<IDrawable, SpriteLeaser>();
-
-    public RoomCamera(RainWorldGame game)
-    {
-        this.game = game;
-    }
 
     public FContainer ReturnFContainer(string layerName)
     {
@@ -272,8 +235,7 @@ public class RoomCamera
         return container;
     }
 
-    // Draws every drawable of the followed player's room: new ones get a leaser and the palette
-    // first; leasers of drawables that left are dropped with their sprites.
+    // Draws every drawable of the followed player's room; new ones get a leaser and the palette first.
     public void DrawUpdate(float timeStacker)
     {
         room = game.Players[0].realizedCreature?.room ?? room;
@@ -288,14 +250,6 @@ public class RoomCamera
             {
                 drawables.Add(physical.graphicsModule);
             }
-        }
-        foreach (IDrawable gone in spriteLeasers.Keys.Except(drawables).ToList())
-        {
-            foreach (FSprite sprite in spriteLeasers[gone].sprites)
-            {
-                sprite.RemoveFromContainer();
-            }
-            spriteLeasers.Remove(gone);
         }
         foreach (IDrawable drawable in drawables)
         {
