@@ -1,0 +1,95 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Selroza.QuirrelCat.code.OrcaleHook;
+using Xunit;
+using static QuirrelCat.Tests.Host;
+
+namespace QuirrelCat.Tests
+{
+    public class MoonTests
+    {
+        static SLOracleBehaviorHasMark Moon(RainWorldGame game) => (SLOracleBehaviorHasMark)Player(game).room.updateList.OfType<Oracle>().First().oracleBehavior;
+
+        static string[] Lines(int n) => File.ReadAllLines(AssetManager.ResolveFilePath("text/text_eng/" + n + ".txt"));
+
+        static void Doc(Conversation c, string document) => typeof(Plugin.Plugin).Assembly.GetType("Selroza.QuirrelCat.code.OrcaleHook.SLOrcale").GetMethod("AddEventUseDocument").Invoke(null, new object[] { c, document });
+
+        [Fact]
+        public void FirstMeetingSpeaksTheLinesOf113117()
+        {
+            RainWorldGame game = Game(cycle: 1, room: "SL_AI");
+            SLOracleBehaviorHasMark moon = Moon(game);
+            moon.State.playerEncounters = -2;
+            Frames(game, 700);
+            Assert.Equal("Moon_Quirrel_First_Conversation", moon.currentConversation.id.value);
+            Assert.Equal(0, moon.State.playerEncounters);
+            Assert.Equal(Lines(113117), moon.dialogBox.shown);
+        }
+
+        [Fact]
+        public void AnotherCharacterOrALaterEncounterKeepsTheGamesChoice()
+        {
+            RainWorldGame game = Game("White", 1, room: "SL_AI");
+            Frames(game, 2);
+            Assert.Equal(new[] { "MoonFirstPostMarkConversation" }, Moon(game).dialogBox.shown);
+            game = Game(cycle: 1, room: "SL_AI");
+            Moon(game).State.playerEncountersWithMark = 1;
+            Frames(game, 2);
+            Assert.Equal(new[] { "MoonSecondPostMarkConversation" }, Moon(game).dialogBox.shown);
+        }
+
+        [Fact]
+        public void HandedTheMaskMoonSpeaks113118()
+        {
+            RainWorldGame game = Game(cycle: 1, room: "SL_AI");
+            SLOracleBehaviorHasMark moon = Moon(game);
+            VultureMask mask = Mask(Player(game).room, "QuirrelMask");
+            Assert.Equal("QuirrelMask", moon.TypeOfMiscItem(mask).value);
+            moon.HandItem(mask);
+            Frames(game, 700);
+            Assert.Equal(Lines(113118), moon.dialogBox.shown);
+        }
+
+        [Fact]
+        public void AnotherItemKeepsTheGamesDescription()
+        {
+            RainWorldGame game = Game(cycle: 1, room: "SL_AI");
+            SLOracleBehaviorHasMark moon = Moon(game);
+            moon.HandItem(Mask(Player(game).room));
+            Frames(game, 2);
+            Assert.Equal(new[] { "It is a VultureMask." }, moon.dialogBox.shown);
+        }
+
+        [Fact]
+        public void DocumentLinesBecomeTranslatedEvents()
+        {
+            var c = new Conversation(Moon(Game(room: "SL_AI")), Conversation.ID.Moon_Misc_Item, null);
+            rainWorld.inGameTranslator.strings["Hi"] = "Hello";
+            Doc(c, "Hi\r\nthere");
+            Assert.Equal(new[] { "Hello", "there" }, c.events.Cast<Conversation.TextEvent>().Select(e => e.text));
+        }
+
+        [Fact]
+        public void DocumentLineKindsAndANonNumericWait()
+        {
+            var c = new Conversation(Moon(Game(room: "SL_AI")), Conversation.ID.Moon_Misc_Item, null);
+            ModManager.MSC = true;
+            Doc(c, "5 : 10 : Ten\r\n6 : Six : 12\r\n\r\nSPECEVENT : karma\r\nPEBBLESWAIT : 7\r\nA : B");
+            var t = c.events.OfType<Conversation.TextEvent>().Select(e => (e.initialWait, e.text, e.textLinger));
+            Assert.Equal(new[] { (5, "Ten", 10), (6, "Six", 12) }, t);
+            Assert.Equal("karma", Assert.IsType<Conversation.SpecialEvent>(c.events[2]).eventName);
+            Assert.Equal(7, Assert.IsType<SSOracleBehavior.PebblesConversation.PauseAndWaitForStillEvent>(c.events[3]).pauseFrames);
+            Assert.Equal(4, c.events.Count);
+            var ex = Assert.Throws<TargetInvocationException>(() => Doc(c, "PEBBLESWAIT : soon"));
+            Assert.IsType<System.FormatException>(ex.InnerException);
+        }
+
+        [Fact]
+        public void TalkReturnsItsTexts()
+        {
+            Assert.Equal("Now go, strange creature. I must return to my work.", Talk.FP_Say_ByeBye);
+            Assert.All(new[] { Talk.FP_SeeMask_FristTalk, Talk.Moon_Quireel_See_Mask, Talk.Moon_Quirrel_First_Conversation }, s => Assert.NotEmpty(s));
+        }
+    }
+}
