@@ -157,9 +157,9 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
         {
             MonoMod.Cil.ILCursor c = new MonoMod.Cil.ILCursor(il);
 
-            // The cursor stops at the start of the sequence; the call that ends the sequence
+            // The cursor stops after the sequence; the call that ends the sequence
             // leaves the bool result on the stack for the delegate below.
-            if (c.TryGotoNext(MonoMod.Cil.MoveType.AfterLabel,
+            if (c.TryGotoNext(MonoMod.Cil.MoveType.After,
                x => x.MatchLdsfld<ModManager>("MSC"),
                x => x.Match(Mono.Cecil.Cil.OpCodes.Brfalse),
                x => x.MatchLdarg(0),
