@@ -166,7 +166,7 @@ namespace MonoMod.RuntimeDetour
 
 namespace MonoMod.Cil
 {
-    public enum MoveType { Before, AfterLabel, After }
+    public enum MoveType { Before, After }
 
     public class ILContext
     {
@@ -193,7 +193,6 @@ namespace MonoMod.Cil
         private static List<Delegate> delegates = new List<Delegate>();
         private ILContext context;
         private int index;
-        private Instruction label;
 
         public ILCursor(ILContext il)
         {
@@ -208,7 +207,6 @@ namespace MonoMod.Cil
                 if (Enumerable.Range(0, predicates.Length).All(k => predicates[k](instrs[i + k])))
                 {
                     index = moveType == MoveType.After ? i + predicates.Length : i;
-                    label = moveType == MoveType.AfterLabel ? instrs[i] : null;
                     return true;
                 }
             }
@@ -235,22 +233,6 @@ namespace MonoMod.Cil
 
         private void Insert(Instruction ins)
         {
-            if (label != null)
-            {
-                // AfterLabel: branches to the matched instruction now land on the first inserted one.
-                foreach (Instruction other in context.Instrs)
-                {
-                    if (other.Operand == label)
-                    {
-                        other.Operand = ins;
-                    }
-                    else if (other.Operand is Instruction[] targets)
-                    {
-                        other.Operand = targets.Select(t => t == label ? ins : t).ToArray();
-                    }
-                }
-                label = null;
-            }
             context.Instrs.Insert(index++, ins);
         }
 

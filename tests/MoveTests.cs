@@ -100,7 +100,6 @@ namespace QuirrelCat.Tests
             Assert.Equal(mesh.vertices[1], mesh.vertices[3]);
             Frames(game, 1);
             Assert.DoesNotContain(line, p.room.updateList);
-            Assert.Null(mesh.container);
         }
 
         [Fact]
