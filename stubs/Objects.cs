@@ -364,11 +364,12 @@ public class Spear : Weapon
         {
             return false;
         }
-        if (creature.SpearStick(this, spearDamageBonus, result.chunk, result.onAppendagePos, firstChunk.vel))
+        float damage = spearDamageBonus;
+        if (creature.SpearStick(this, damage, result.chunk, result.onAppendagePos, firstChunk.vel))
         {
             stuckInObject = creature;
         }
-        creature.Violence(firstChunk, firstChunk.vel * firstChunk.mass, result.chunk, result.onAppendagePos, Creature.DamageType.Stab, spearDamageBonus, 20f);
+        creature.Violence(firstChunk, firstChunk.vel * firstChunk.mass, result.chunk, result.onAppendagePos, Creature.DamageType.Stab, damage, 20f);
         return true;
     }
 }
