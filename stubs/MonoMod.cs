@@ -173,7 +173,6 @@ namespace MonoMod.Cil
         public delegate void Manipulator(ILContext il);
 
         public MethodDefinition Method;
-        public Mono.Cecil.Cil.MethodBody Body;
         public ILProcessor IL;
         public Collection<Instruction> Instrs;
         // References created by EmitDelegate, mapped to their reflected members.
@@ -182,9 +181,8 @@ namespace MonoMod.Cil
         public ILContext(MethodDefinition method)
         {
             Method = method;
-            Body = method.Body;
-            IL = Body.GetILProcessor();
-            Instrs = Body.Instructions;
+            IL = method.Body.GetILProcessor();
+            Instrs = method.Body.Instructions;
         }
     }
 
