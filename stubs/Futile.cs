@@ -100,7 +100,7 @@ public class FNode
 
     public void MoveInFrontOfOtherNode(FNode other)
     {
-        if (container != null && other.container == container && container.children.IndexOf(this) < container.children.IndexOf(other))
+        if (container != null && other.container == container)
         {
             container.children.Remove(this);
             container.children.Insert(container.children.IndexOf(other) + 1, this);
@@ -109,7 +109,7 @@ public class FNode
 
     public void MoveBehindOtherNode(FNode other)
     {
-        if (container != null && other.container == container && container.children.IndexOf(this) > container.children.IndexOf(other))
+        if (container != null && other.container == container)
         {
             container.children.Remove(this);
             container.children.Insert(container.children.IndexOf(other), this);

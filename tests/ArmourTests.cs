@@ -31,8 +31,16 @@ namespace QuirrelCat.Tests
         static string Hit(Player p, Creature.DamageType type)
         {
             var log = new StringWriter();
+            TextWriter console = Console.Out;
             Console.SetOut(log);
-            p.Violence(null, new Vector2(2f, 0f), p.mainBodyChunk, null, type, 1f, 30f);
+            try
+            {
+                p.Violence(null, new Vector2(2f, 0f), p.mainBodyChunk, null, type, 1f, 30f);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
             return log.ToString();
         }
 

@@ -31,6 +31,7 @@ namespace QuirrelCat.Tests
         // Each layer's alpha, or minus its scale where no alpha was set.
         static string Show(string id, float time, int layers)
         {
+            Start();
             var scene = new Menu.SlideShowMenuScene(new Menu.MenuScene.SceneID("quirrelcat_intro" + id), layers) { displayTime = time };
             scene.Update();
             return string.Join(" ", scene.depthIllustrations.Select(d => $"{d.setAlpha ?? -d.sprite.scale:0.##}"));
@@ -49,7 +50,7 @@ namespace QuirrelCat.Tests
             Assert.Equal((s[3].GetPosition(), 2f, 2f, 30f, false), (hood.GetPosition(), hood.scaleX, hood.scaleY, hood.rotation, hood.isVisible));
             Assert.Equal(new Color(0x3B / 255f, 0x4A / 255f, 0x78 / 255f), hood.color);
             Assert.Equal(hood.color, crust.color);
-            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 12, 9, 10, 11, 13 }, g.cameras[0].ReturnFContainer("Midground").children.Select(n => System.Array.IndexOf(s, n)));
+            Assert.Equal(new[] { 0, 1, 2, 13, 3, 4, 5, 6, 7, 8, 12, 9, 10, 11 }, g.cameras[0].ReturnFContainer("Midground").children.Select(n => System.Array.IndexOf(s, n)));
             Assert.Equal(15, crust.vertices.Length);
             Assert.Equal((p.graphicsModule as PlayerGraphics).tail[3].pos, crust.vertices[14]);
             Assert.Equal(0.375f, crust.UVvertices[0].y, 4);

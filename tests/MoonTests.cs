@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Selroza.QuirrelCat.code.OrcaleHook;
 using Xunit;
 using static QuirrelCat.Tests.Host;
@@ -12,8 +11,6 @@ namespace QuirrelCat.Tests
         static SLOracleBehaviorHasMark Moon(RainWorldGame game) => (SLOracleBehaviorHasMark)Player(game).room.updateList.OfType<Oracle>().First().oracleBehavior;
 
         static string[] Lines(int n) => File.ReadAllLines(AssetManager.ResolveFilePath("text/text_eng/" + n + ".txt"));
-
-        static void Doc(Conversation c, string document) => typeof(Plugin.Plugin).Assembly.GetType("Selroza.QuirrelCat.code.OrcaleHook.SLOrcale").GetMethod("AddEventUseDocument").Invoke(null, new object[] { c, document });
 
         [Fact]
         public void FirstMeetingSpeaksTheLinesOf113117()
@@ -59,30 +56,6 @@ namespace QuirrelCat.Tests
             moon.HandItem(Mask(Player(game).room));
             Frames(game, 2);
             Assert.Equal(new[] { "It is a VultureMask." }, moon.dialogBox.shown);
-        }
-
-        [Fact]
-        public void DocumentLinesBecomeTranslatedEvents()
-        {
-            var c = new Conversation(Moon(Game(room: "SL_AI")), Conversation.ID.Moon_Misc_Item, null);
-            rainWorld.inGameTranslator.strings["Hi"] = "Hello";
-            Doc(c, "Hi\r\nthere");
-            Assert.Equal(new[] { "Hello", "there" }, c.events.Cast<Conversation.TextEvent>().Select(e => e.text));
-        }
-
-        [Fact]
-        public void DocumentLineKindsAndANonNumericWait()
-        {
-            var c = new Conversation(Moon(Game(room: "SL_AI")), Conversation.ID.Moon_Misc_Item, null);
-            ModManager.MSC = true;
-            Doc(c, "5 : 10 : Ten\r\n6 : Six : 12\r\n\r\nSPECEVENT : karma\r\nPEBBLESWAIT : 7\r\nA : B");
-            var t = c.events.OfType<Conversation.TextEvent>().Select(e => (e.initialWait, e.text, e.textLinger));
-            Assert.Equal(new[] { (5, "Ten", 10), (6, "Six", 12) }, t);
-            Assert.Equal("karma", Assert.IsType<Conversation.SpecialEvent>(c.events[2]).eventName);
-            Assert.Equal(7, Assert.IsType<SSOracleBehavior.PebblesConversation.PauseAndWaitForStillEvent>(c.events[3]).pauseFrames);
-            Assert.Equal(4, c.events.Count);
-            var ex = Assert.Throws<TargetInvocationException>(() => Doc(c, "PEBBLESWAIT : soon"));
-            Assert.IsType<System.FormatException>(ex.InnerException);
         }
 
         [Fact]

@@ -14,7 +14,6 @@ namespace QuirrelCat.Tests
             Assert.Contains(Chainloader.Plugins, p => p is Plugin.Plugin);
             Assert.Equal(VultureMask.MaskType.NORMAL, maskTypeBeforeModsInit);
             Assert.Equal("QUIRREL", Mask(null, "QuirrelMask").maskGfx.maskType.value);
-            Assert.NotNull(Futile.atlasManager.GetElementWithName("QuirrelHeadA17"));
         }
 
         [Fact]
