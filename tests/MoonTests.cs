@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Selroza.QuirrelCat.code.OrcaleHook;
+using Selroza.QuirrelCat.code.Quirrel;
 using Xunit;
 using static QuirrelCat.Tests.Host;
 
@@ -61,8 +62,10 @@ namespace QuirrelCat.Tests
         [Fact]
         public void TalkReturnsItsTexts()
         {
-            Assert.Equal("Now go, strange creature. I must return to my work.", Talk.FP_Say_ByeBye);
-            Assert.All(new[] { Talk.FP_SeeMask_FristTalk, Talk.Moon_Quireel_See_Mask, Talk.Moon_Quirrel_First_Conversation }, s => Assert.NotEmpty(s));
+            Start();
+            Assert.Equal(Enums.FP_SeeMask_FristTalk, Talk.FP_SeeMask_FristTalk);
+            Assert.EndsWith("\n" + Talk.FP_Say_ByeBye, Talk.FP_SeeMask_FristTalk);
+            Assert.All(new[] { Talk.Moon_Quireel_See_Mask, Talk.Moon_Quirrel_First_Conversation }, s => Assert.NotEmpty(s));
         }
     }
 }

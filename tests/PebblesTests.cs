@@ -41,7 +41,8 @@ namespace QuirrelCat.Tests
             Assert.Equal(7, b.oracle.room.updateList.OfType<Spark>().Count());
             Frames(game, 20);
             Assert.Equal(((OracleGraphics)b.oracle.graphicsModule).hands[1].pos, mask.firstChunk.pos);
-            Frames(game, 390);
+            // The eleven lines of the meeting show for 2493 frames; the mark follows over 80 silent frames later.
+            Frames(game, 2469);
             Assert.Equal("Get_Quirrel_Mask", b.action.value);
             Frames(game, 20);
             Assert.Equal(SSOracleBehavior.Action.General_GiveMark, b.action);
@@ -53,10 +54,7 @@ namespace QuirrelCat.Tests
             Assert.Equal("SayByeByeQuirrel", b.action.value);
             Assert.Equal(1f, b.getToWorking);
             Frames(game, 300);
-            var shown = game.cameras[0].hud.dialogBox.shown;
-            Assert.Equal(6, shown.Count);
-            Assert.Equal("What is that?", shown[0]);
-            Assert.Equal("Now go, strange creature. I must return to my work.", shown[5]);
+            Assert.Equal(Enums.FP_SeeMask_FristTalk.Split('\n').Where(l => l.Length > 0), game.cameras[0].hud.dialogBox.shown);
             Assert.Equal(((OracleGraphics)b.oracle.graphicsModule).hands[1].pos, mask.firstChunk.pos);
         }
 
