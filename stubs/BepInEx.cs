@@ -6,12 +6,7 @@ using System.Reflection;
 namespace BepInEx
 {
     [AttributeUsage(AttributeTargets.Class)]
-    public class BepInPlugin(string GUID, string Name, string Version) : Attribute
-    {
-        public string GUID = GUID;
-        public string Name = Name;
-        public string Version = Version;
-    }
+    public class BepInPlugin(string GUID, string Name, string Version) : Attribute;
 
     public class BaseUnityPlugin : UnityEngine.MonoBehaviour
     {

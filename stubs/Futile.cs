@@ -159,13 +159,11 @@ public class TriangleMesh : FSprite
         public int c = c;
     }
 
-    public Triangle[] triangles;
     public Vector2[] vertices;
     public Vector2[] UVvertices;
 
     public TriangleMesh(string elementName, Triangle[] triangles, bool customColor, bool atlasedImage = false) : base(elementName)
     {
-        this.triangles = triangles;
         int count = 0;
         foreach (Triangle t in triangles)
         {

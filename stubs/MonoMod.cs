@@ -36,12 +36,6 @@ namespace MonoMod.RuntimeDetour
             Rebuild();
         }
 
-        public void Remove(THook hook)
-        {
-            hooks.Remove(hook);
-            Rebuild();
-        }
-
         private void Rebuild()
         {
             // Each hook wraps the chain built so far, so the last one added runs first.
@@ -77,19 +71,8 @@ namespace MonoMod.RuntimeDetour
             Apply();
         }
 
-        public void Remove(ILContext.Manipulator m)
-        {
-            manipulators.Remove(m);
-            Apply();
-        }
-
         private void Apply()
         {
-            if (manipulators.Count == 0)
-            {
-                Compiled = null;
-                return;
-            }
             ILContext il = new ILContext(ILHookCompiler.Read(type, methodName));
             foreach (ILContext.Manipulator m in manipulators)
             {
@@ -127,7 +110,7 @@ namespace MonoMod.RuntimeDetour
             IEnumerable<Type> ps = orig.GetParameters().Select(p => p.ParameterType);
             if (!orig.IsStatic)
             {
-                ps = ps.Prepend(type.IsValueType ? type.MakeByRefType() : type);
+                ps = ps.Prepend(type);
             }
             SRE.DynamicMethod dm = new SRE.DynamicMethod(orig.Name, orig.ReturnType, ps.ToArray(), type, true);
             SRE.ILGenerator gen = dm.GetILGenerator();
@@ -142,9 +125,7 @@ namespace MonoMod.RuntimeDetour
                     case null: gen.Emit(op); break;
                     case int v: gen.Emit(op, v); break;
                     case float v: gen.Emit(op, v); break;
-                    case string v: gen.Emit(op, v); break;
                     case Instruction v: gen.Emit(op, labels[v]); break;
-                    case Instruction[] v: gen.Emit(op, v.Select(t => labels[t]).ToArray()); break;
                     case VariableDefinition v: gen.Emit(op, locals[v.Index]); break;
                     case ParameterDefinition v: gen.Emit(op, (short)(v.Index + argShift)); break;
                     case MemberReference v:
@@ -156,7 +137,6 @@ namespace MonoMod.RuntimeDetour
                             case Type t: gen.Emit(op, t); break;
                         }
                         break;
-                    default: throw new NotSupportedException(ins.ToString());
                 }
             }
             return dm.CreateDelegate(delegateType);

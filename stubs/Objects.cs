@@ -20,7 +20,7 @@ public class RoomPalette
 public class UpdatableAndDeletable
 {
     public Room room;
-    public bool slatedForDeletetion;
+    public bool slatedForDeletion;
 
     public virtual void Update(bool eu)
     {
@@ -28,7 +28,7 @@ public class UpdatableAndDeletable
 
     public virtual void Destroy()
     {
-        slatedForDeletetion = true;
+        slatedForDeletion = true;
     }
 }
 
@@ -89,11 +89,7 @@ public struct WorldCoordinate(int room, int x, int y, int abstractNode)
     public int abstractNode = abstractNode;
 }
 
-public struct EntityID(int spawner, int number)
-{
-    public int spawner = spawner;
-    public int number = number;
-}
+public struct EntityID(int spawner, int number);
 
 public class AbstractPhysicalObject(World world, AbstractPhysicalObject.AbstractObjectType type, PhysicalObject realizedObject, WorldCoordinate pos, EntityID ID)
 {
@@ -109,17 +105,12 @@ public class AbstractPhysicalObject(World world, AbstractPhysicalObject.Abstract
     public AbstractObjectType type = type;
     public PhysicalObject realizedObject = realizedObject;
     public WorldCoordinate pos = pos;
-    public EntityID ID = ID;
 
     public AbstractRoom Room => world.GetAbstractRoom(pos.room);
 
     public virtual void Realize()
     {
-        if (type == AbstractObjectType.Spear)
-        {
-            realizedObject = new Spear(this, world);
-        }
-        else if (type == AbstractObjectType.NSHSwarmer)
+        if (type == AbstractObjectType.NSHSwarmer)
         {
             realizedObject = new NSHSwarmer(this);
         }
@@ -144,7 +135,6 @@ public class BodyChunk(PhysicalObject owner, int index, Vector2 pos, float rad, 
     public Vector2 pos = pos;
     public Vector2 lastPos = pos;
     public Vector2 vel;
-    public float rad = rad;
     public float mass = mass;
 
     // Moves by the velocity; a move into a solid tile stops the chunk there and is an impact.
@@ -253,11 +243,8 @@ public class GraphicsModule(PhysicalObject owner) : IDrawable
 
 public class PlayerCarryableItem(AbstractPhysicalObject abstractPhysicalObject) : PhysicalObject(abstractPhysicalObject)
 {
-    public int forbiddenToPlayer;
-
     public void Forbid()
     {
-        forbiddenToPlayer = 10;
     }
 }
 
@@ -297,15 +284,10 @@ public class VultureMask : PlayerCarryableItem, IDrawable
     public class MaskType(string value, bool register = false) : ExtEnum<MaskType>(value, register)
     {
         public static readonly MaskType NORMAL = new MaskType("NORMAL", true);
-        public static readonly MaskType KING = new MaskType("KING", true);
-        public static readonly MaskType SCAVKING = new MaskType("SCAVKING", true);
     }
 
     public class AbstractVultureMask(World world, PhysicalObject obj, WorldCoordinate pos, EntityID ID, int colorSeed, bool king, bool scavKing = false, string spriteOverride = "") : AbstractPhysicalObject(world, AbstractObjectType.VultureMask, obj, pos, ID)
     {
-        public int colorSeed = colorSeed;
-        public bool king = king;
-        public bool scavKing = scavKing;
         public string spriteOverride = spriteOverride;
 
         public override void Realize()
@@ -372,7 +354,7 @@ namespace MoreSlugcats
             attachedTo = attached;
             this.firstSprite = firstSprite;
             overrideSprite = abstractMask.spriteOverride;
-            maskType = abstractMask.scavKing ? VultureMask.MaskType.SCAVKING : (abstractMask.king ? VultureMask.MaskType.KING : VultureMask.MaskType.NORMAL);
+            maskType = VultureMask.MaskType.NORMAL;
         }
 
         public void InitiateSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)

@@ -116,26 +116,17 @@ public class SSOracleBehavior : OracleBehavior
         }
     }
 
-    public class ConversationBehavior(SSOracleBehavior owner, SubBehavior.SubBehavID ID, Conversation.ID convoID) : SubBehavior(owner, ID)
-    {
-        public Conversation.ID convoID = convoID;
-    }
+    public class ConversationBehavior(SSOracleBehavior owner, SubBehavior.SubBehavID ID, Conversation.ID convoID) : SubBehavior(owner, ID);
 
     public class PebblesConversation : Conversation
     {
         public class PauseAndWaitForStillEvent(Conversation owner, ConversationBehavior convBehav, int pauseFrames) : DialogueEvent(owner, 0)
         {
-            public ConversationBehavior convBehav = convBehav;
             public int pauseFrames = pauseFrames;
         }
 
-        public SSOracleBehavior owner;
-        public ConversationBehavior convBehav;
-
         public PebblesConversation(SSOracleBehavior owner, ConversationBehavior convBehav, ID id, HUD.DialogBox dialogBox) : base(owner, id, dialogBox)
         {
-            this.owner = owner;
-            this.convBehav = convBehav;
             AddEvents();
         }
 
@@ -253,7 +244,7 @@ public class SSOracleBehavior : OracleBehavior
     }
 }
 
-public class SLOrcacleState
+public class SLOracleState
 {
     public int playerEncounters;
     public int playerEncountersWithMark;
@@ -270,12 +261,10 @@ public class SLOracleBehaviorHasMark(Oracle oracle) : OracleBehavior(oracle)
 
     public class MoonConversation : Conversation
     {
-        public OracleBehavior myBehavior;
         public MiscItemType describeItem;
 
         public MoonConversation(ID id, OracleBehavior slOracleBehaviorHasMark, MiscItemType describeItem) : base(slOracleBehaviorHasMark, id, slOracleBehaviorHasMark.dialogBox)
         {
-            myBehavior = slOracleBehaviorHasMark;
             this.describeItem = describeItem;
             AddEvents();
         }
@@ -290,7 +279,7 @@ public class SLOracleBehaviorHasMark(Oracle oracle) : OracleBehavior(oracle)
         }
     }
 
-    public SLOrcacleState State = new SLOrcacleState();
+    public SLOracleState State = new SLOracleState();
     public MoonConversation currentConversation;
 
     public void InitateConversation() => On.SLOracleBehaviorHasMark.InitateConversationChain.Run(this);
@@ -309,7 +298,7 @@ public class SLOracleBehaviorHasMark(Oracle oracle) : OracleBehavior(oracle)
         {
             return MiscItemType.VultureMask;
         }
-        return testItem is Spear ? MiscItemType.Spear : MiscItemType.NA;
+        return MiscItemType.NA;
     }
 
     // The host's way of handing Moon an item: she talks about it.

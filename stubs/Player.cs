@@ -105,7 +105,6 @@ public class Player : Creature
 
     public class BodyModeIndex(string value, bool register = false) : ExtEnum<BodyModeIndex>(value, register)
     {
-        public static readonly BodyModeIndex Default = new BodyModeIndex("Default", true);
         public static readonly BodyModeIndex Stand = new BodyModeIndex("Stand", true);
         public static readonly BodyModeIndex Crawl = new BodyModeIndex("Crawl", true);
         public static readonly BodyModeIndex Swimming = new BodyModeIndex("Swimming", true);
@@ -113,8 +112,7 @@ public class Player : Creature
 
     public enum ObjectGrabability
     {
-        CantGrab,
-        OneHand
+        CantGrab
     }
 
     public struct InputPackage(int x, int y, bool jmp, bool pckp)
@@ -129,11 +127,8 @@ public class Player : Creature
 
     public class SlugOnBack
     {
-        public Player slugcat;
-
         public void DropSlug()
         {
-            slugcat = null;
         }
     }
 
@@ -182,7 +177,6 @@ public class Player : Creature
         if (rollCounter > 15)
         {
             animation = AnimationIndex.None;
-            standing = true;
         }
     }
 

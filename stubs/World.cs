@@ -7,7 +7,6 @@ using UnityEngine;
 
 public class ProcessManager(RainWorld rainWorld)
 {
-    public RainWorld rainWorld = rainWorld;
     public float fadeToBlack = 1f;
 }
 
@@ -25,10 +24,7 @@ public class SaveState(SlugcatStats.Name saveStateNumber, int cycleNumber)
     public bool theMark;
 }
 
-public class GameSession(RainWorldGame game)
-{
-    public RainWorldGame game = game;
-}
+public class GameSession(RainWorldGame game);
 
 public class StoryGameSession(RainWorldGame game, SlugcatStats.Name character, int cycleNumber) : GameSession(game)
 {
@@ -46,7 +42,6 @@ public class StoryGameSession(RainWorldGame game, SlugcatStats.Name character, i
 
 public class RainCycle
 {
-    public World world;
     public int cycleLength;
     public int preTimer;
 
@@ -58,7 +53,6 @@ public class RainCycle
     // With forced pre-cycles the cycle starts with a pre-cycle of a tenth of its length.
     internal void ctorBody(World world, float minutes)
     {
-        this.world = world;
         cycleLength = (int)(minutes * 40f * 60f);
         preTimer = world.game.rainWorld.setup.forcePrecycles ? cycleLength / 10 : 0;
     }
@@ -79,11 +73,9 @@ public class AbstractRoom(string name, int index)
     public int index = index;
     public bool firstTimeRealized = true;
     public Room realizedRoom;
-    public List<AbstractPhysicalObject> entities = new List<AbstractPhysicalObject>();
 
     public void AddEntity(AbstractPhysicalObject entity)
     {
-        entities.Add(entity);
     }
 }
 
@@ -190,12 +182,12 @@ public class Room
     {
         for (int i = 0; i < updateList.Count; i++)
         {
-            if (!updateList[i].slatedForDeletetion)
+            if (!updateList[i].slatedForDeletion)
             {
                 updateList[i].Update(game.evenUpdate);
             }
         }
-        updateList.RemoveAll(obj => obj.slatedForDeletetion);
+        updateList.RemoveAll(obj => obj.slatedForDeletion);
         foreach (PhysicalObject obj in updateList.OfType<PhysicalObject>().ToList())
         {
             obj.graphicsModule?.Update();
@@ -208,12 +200,10 @@ public class RoomCamera(RainWorldGame game)
 {
     public class SpriteLeaser
     {
-        public IDrawable drawableObject;
         public FSprite[] sprites;
 
         public SpriteLeaser(IDrawable obj, RoomCamera rCam)
         {
-            drawableObject = obj;
             obj.InitiateSprites(this, rCam);
         }
     }
