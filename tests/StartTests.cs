@@ -14,14 +14,21 @@ namespace QuirrelCat.Tests
             Assert.Contains(Chainloader.Plugins, p => p is Plugin.Plugin);
             Assert.Equal(VultureMask.MaskType.NORMAL, maskTypeBeforeModsInit);
             Assert.Equal("QUIRREL", Mask(null, "QuirrelMask").maskGfx.maskType.value);
+            // Mods initialised again, as when they are reapplied, hook nothing twice.
+            rainWorld.OnModsInit();
+            RainWorldGame game = Game();
+            Frames(game, 2);
+            Assert.Single(Player(game).room.updateList.OfType<VultureMask>());
+            Assert.Equal(14, game.cameras[0].spriteLeasers[Player(game).graphicsModule].sprites.Length);
         }
 
         [Fact]
         public void RunStartForcesPrecycleAndHandsPlayerZeroTheMaskOnFadeIn()
         {
             RainWorldGame game = Game();
-            Assert.True(rainWorld.setup.forcePrecycles);
+            Assert.False(rainWorld.setup.forcePrecycles);
             Assert.True(game.world.rainCycle.preTimer > 0);
+            Assert.Equal(0, new RainWorldGame(rainWorld, game.StoryCharacter, 1, 1, "SU_C01").world.rainCycle.preTimer);
             Player player = Player(game);
             game.cameras[0].hud.textPrompt.subregionTracker.counter = 30;
             Frames(game, 1);
@@ -32,6 +39,10 @@ namespace QuirrelCat.Tests
             Assert.Equal("QuirrelMask", (mask.abstractPhysicalObject as VultureMask.AbstractVultureMask).spriteOverride);
             Assert.Equal("QUIRREL", mask.maskGfx.maskType.value);
             Assert.DoesNotContain(player.room.updateList, o => o.GetType().Name == "QuirrelStart");
+            Room next = game.world.ActivateRoom(game.world.GetAbstractRoom("SU_A22"));
+            Frames(game, 2);
+            Assert.Same(mask, player.grasps[0].grabbed);
+            Assert.Empty(next.updateList.OfType<VultureMask>());
         }
 
         [Theory]

@@ -487,8 +487,11 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
                 }
                 // Reuses an existing meeting sub-behavior if one was registered before and only
                 // builds a new one otherwise.
-                if (subBehavior == null) subBehavior = new SSOracleMeetQuirrel(self);
-                self.allSubBehaviors.Add(subBehavior); 
+                if (subBehavior == null)
+                {
+                    subBehavior = new SSOracleMeetQuirrel(self);
+                    self.allSubBehaviors.Add(subBehavior);
+                }
                 subBehavior.Activate(self.action, nextAction);
                 // The new sub-behavior is activated before the old one is deactivated and
                 // replaced.

@@ -14,6 +14,8 @@ namespace Plugin
     {
         public const string MOD_ID = "selroza.quirrelcat";
 
+        private bool isInit;
+
         public void OnEnable()
         {
             On.RainWorld.OnModsInit += RainWorld_OnModsInit;
@@ -23,7 +25,10 @@ namespace Plugin
         {
             orig(self);
             // Every module hooks here, after orig has run, so the game's own init finishes before
-            // any hook is added; OnEnable only registers this one callback.
+            // any hook is added; OnEnable only registers this one callback. A later init, as when
+            // mods are reapplied, adds no hook twice.
+            if (isInit) return;
+            isInit = true;
             Selroza.QuirrelCat.code.OrcaleHook.SSOracle.Hook();
             Selroza.QuirrelCat.code.OrcaleHook.SLOrcale.Hook();
             Selroza.QuirrelCat.code.Quirrel.Quirrel.Hook();

@@ -24,12 +24,14 @@ namespace Selroza.QuirrelCat.code.Quirrel.Start
         private static void RainCycle_ctor(On.RainCycle.orig_ctor orig, RainCycle self, World world, float minutes)
         {
             // Forces the pre-cycle start only on the very first cycle of this character's story
-            // save.
+            // save; the setting is put back once this cycle is built.
+            bool forcePrecycles = world.game.rainWorld.setup.forcePrecycles;
             if (world.game.IsStorySession && world.game.GetStorySession.saveState.saveStateNumber == Quirrel.QuirrelName && world.game.GetStorySession.saveState.cycleNumber == 0)
             {
 				world.game.rainWorld.setup.forcePrecycles = true;
 			}
 			orig(self, world, minutes);
+			world.game.rainWorld.setup.forcePrecycles = forcePrecycles;
 		}
 		private static RainWorldGame.SetupValues RainWorld_LoadSetupValues(On.RainWorld.orig_LoadSetupValues orig, bool distributionBuild)
         {
@@ -45,9 +47,8 @@ namespace Selroza.QuirrelCat.code.Quirrel.Start
 			switch (room.abstractRoom.name)
 			{
 				case "SU_C01":
-				// Shares a body with default, so the room name does not matter; only a first-time
-				// realized room on cycle 0 of this save gets the start script.
-				default:
+				// Only the start room, realized the first time on cycle 0 of this save, gets the
+				// start script.
 					if (!room.game.IsStorySession || room.game.GetStorySession.saveState.saveStateNumber != Quirrel.QuirrelName || !room.abstractRoom.firstTimeRealized || room.game.GetStorySession.saveState.cycleNumber != 0)
 						return;
 					room.AddObject(new QuirrelStart(room));
