@@ -45,17 +45,17 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
         /// Turns a newline-separated dialogue text into conversation events, one line at a time,
         /// after translating each line.
         /// </summary>
-        public static void AddEventUseDocument(Conversation orcale, string document)
+        public static void AddEventUseDocument(Conversation conversation, string document)
         {
 
 
             // Only "\r\n" separates lines; a text saved with bare "\n" line endings stays one long
             // line and yields a single event.
             string[] array = document.Split(new string[] { "\r\n" }, StringSplitOptions.None);
-            List<Conversation.DialogueEvent> events = orcale.events;
+            List<Conversation.DialogueEvent> events = conversation.events;
             for (int i = 0; i < array.Length; i++)
             {
-                array[i] = orcale.interfaceOwner.rainWorld.inGameTranslator.Translate(array[i]);
+                array[i] = conversation.interfaceOwner.rainWorld.inGameTranslator.Translate(array[i]);
                 string[] array2 = LocalizationTranslator.ConsolidateLineInstructions(array[i]);
                 // Three fields carry a wait, a text and a hold time. With MSC on, a non-numeric
                 // middle field and numeric last field means the order is wait, text, hold;
@@ -67,29 +67,29 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
                     // aborts loading of the remaining lines.
                     if (ModManager.MSC && !int.TryParse(array2[1], NumberStyles.Any, CultureInfo.InvariantCulture, out var _) && int.TryParse(array2[2], NumberStyles.Any, CultureInfo.InvariantCulture, out var _))
                     {
-                        events.Add(new Conversation.TextEvent(orcale, int.Parse(array2[0], NumberStyles.Any, CultureInfo.InvariantCulture), array2[1], int.Parse(array2[2], NumberStyles.Any, CultureInfo.InvariantCulture)));
+                        events.Add(new Conversation.TextEvent(conversation, int.Parse(array2[0], NumberStyles.Any, CultureInfo.InvariantCulture), array2[1], int.Parse(array2[2], NumberStyles.Any, CultureInfo.InvariantCulture)));
                     }
                     else
                     {
-                        events.Add(new Conversation.TextEvent(orcale, int.Parse(array2[0], NumberStyles.Any, CultureInfo.InvariantCulture), array2[2], int.Parse(array2[1], NumberStyles.Any, CultureInfo.InvariantCulture)));
+                        events.Add(new Conversation.TextEvent(conversation, int.Parse(array2[0], NumberStyles.Any, CultureInfo.InvariantCulture), array2[2], int.Parse(array2[1], NumberStyles.Any, CultureInfo.InvariantCulture)));
                     }
                 }
                 else if (array2.Length == 2)
                 {
                     if (array2[0] == "SPECEVENT")
                     {
-                        events.Add(new Conversation.SpecialEvent(orcale, 0, array2[1]));
+                        events.Add(new Conversation.SpecialEvent(conversation, 0, array2[1]));
                     }
                     else if (array2[0] == "PEBBLESWAIT")
                     {
                         // The wait event is built with a null owner; the number is the pause
                         // length.
-                        events.Add(new SSOracleBehavior.PebblesConversation.PauseAndWaitForStillEvent(orcale, null, int.Parse(array2[1], NumberStyles.Any, CultureInfo.InvariantCulture)));
+                        events.Add(new SSOracleBehavior.PebblesConversation.PauseAndWaitForStillEvent(conversation, null, int.Parse(array2[1], NumberStyles.Any, CultureInfo.InvariantCulture)));
                     }
                 }
                 else if (array2.Length == 1 && array2[0].Length > 0)
                 {
-                    events.Add(new Conversation.TextEvent(orcale, 0, array2[0], 0));
+                    events.Add(new Conversation.TextEvent(conversation, 0, array2[0], 0));
                 }
             }
         }
@@ -297,7 +297,7 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
                         bool maskHaveQuirrel = false;
                         foreach(var a in oracle.room.game.Players)
                         {
-                            if (a.realizedCreature is Player player && player.Quirrels().WeatMask && player.room == oracle.room)
+                            if (a.realizedCreature is Player player && player.Quirrels().WearMask && player.room == oracle.room)
                             {
                                 maskHaveQuirrel = true;
                             }
@@ -373,7 +373,7 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
         /// Replacement for SeePlayer in a Quirrel run: pulls co-op players into the chamber and
         /// then starts the Quirrel meeting.
         /// </summary>
-        public static void QuirrelOrcaleSeePlayer(SSOracleBehavior self)
+        public static void QuirrelOracleSeePlayer(SSOracleBehavior self)
         {
 
             if (self.timeSinceSeenPlayer < 0) self.timeSinceSeenPlayer = 0;
@@ -454,7 +454,7 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
             }
             if (quirrel != null)
             {
-                QuirrelOrcaleSeePlayer(self);
+                QuirrelOracleSeePlayer(self);
             }
             else
             {

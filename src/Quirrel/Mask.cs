@@ -116,7 +116,7 @@ namespace Selroza.QuirrelCat.code.Quirrel
 				c.Emit(OpCodes.Ldarg_1);
 				c.EmitDelegate<Func<SharedPhysics.CollisionResult, float>>(delegate (SharedPhysics.CollisionResult result)
 				{
-					if (result.obj is Player && (result.obj as Player).Quirrels().WeatArmor)
+					if (result.obj is Player && (result.obj as Player).Quirrels().WearArmor)
 					{
 						return 0f;
 					}
@@ -142,7 +142,7 @@ namespace Selroza.QuirrelCat.code.Quirrel
 
 		private static bool Player_SpearStick(On.Player.orig_SpearStick orig, Player self, Weapon source, float dmg, BodyChunk chunk, PhysicalObject.Appendage.Pos appPos, Vector2 direction)
         {
-			if (self.Quirrels().WeatArmor) return false;
+			if (self.Quirrels().WearArmor) return false;
 			return orig(self, source, dmg, chunk, appPos, direction);
 		}
 
@@ -154,7 +154,7 @@ namespace Selroza.QuirrelCat.code.Quirrel
 			if (self is Player && self.Consious)
 				{
 			Player player = self as Player;
-			if (player.Quirrels().WeatArmor)
+			if (player.Quirrels().WearArmor)
 			{
 				// Fully dons the first held mask of this type so the block shows the mask on the
 				// face.

@@ -58,21 +58,21 @@ namespace Selroza.QuirrelCat.code.Quirrel
         /// Rolling counts as armour only while this player is the character; holding its own mask
         /// counts for any player.
         /// </summary>
-        public bool WeatArmor { get
+        public bool WearArmor { get
             {
                 Quirrel quirrel;
                 if (player.isQuirrel(out quirrel) && player.animation == Player.AnimationIndex.Roll)
                 {
                     return true;
                 }
-                else if (WeatMask)
+                else if (WearMask)
                 {
                     return true;
                 }
                 return false;
             } }
 
-        public bool WeatMask { get
+        public bool WearMask { get
             {
                 for (int i = 0; i < player.grasps.Length; i++)
                 {
