@@ -26,14 +26,14 @@ namespace Selroza.QuirrelCat.code.Quirrel
             FAtlasElement tailTexture = Futile.atlasManager.GetElementWithName("QuirrelTailTexture");
             float elementLength = tailTexture.uvTopRight.y - tailTexture.uvBottomLeft.y;
 
-            Vector2 vector = (self.owner as Creature).bodyChunks[1].pos - (self.owner as Creature).bodyChunks[0].pos;
+            Vector2 bodyDir = (self.owner as Creature).bodyChunks[1].pos - (self.owner as Creature).bodyChunks[0].pos;
 
-            vector = vector.normalized;
-            Vector2 vector2 = (self.tail[1].pos - self.tail[0].pos).normalized;
-            float num = Mathf.Clamp(Vector2.SignedAngle(vector, vector2), -90f, 90f);
+            bodyDir = bodyDir.normalized;
+            Vector2 tailDir = (self.tail[1].pos - self.tail[0].pos).normalized;
+            float angle = Mathf.Clamp(Vector2.SignedAngle(bodyDir, tailDir), -90f, 90f);
             // The tail's bend against the body, clamped to ±90 degrees, maps to at most one
             // texture height; at 45 degrees movelength is half of elementLength.
-            quirrel.movelength = num * (elementLength / 90f);
+            quirrel.movelength = angle * (elementLength / 90f);
         }
 
         private static void LoadTexture()
@@ -112,9 +112,9 @@ namespace Selroza.QuirrelCat.code.Quirrel
                 sprite.MoveInFrontOfOtherNode(sLeaser.sprites[5]);
                 sprite.MoveInFrontOfOtherNode(sLeaser.sprites[6]);
 
-                var Sprite = sLeaser.sprites[quirrel.tailCrustIndex];
-                newContainer.AddChild(Sprite);
-                Sprite.MoveInFrontOfOtherNode(sLeaser.sprites[2]);
+                var tailCrust = sLeaser.sprites[quirrel.tailCrustIndex];
+                newContainer.AddChild(tailCrust);
+                tailCrust.MoveInFrontOfOtherNode(sLeaser.sprites[2]);
             }
         }
 
@@ -126,36 +126,36 @@ namespace Selroza.QuirrelCat.code.Quirrel
             float face = Custom.AimFromOneVectorToAnother(Vector2.Lerp(drawPosition2, drawPosition, 0.5f), drawPosition3);
             // Maps the facing angle onto a frame number, 34 steps per turn; a face of 90 degrees
             // gives frame 9.
-            int num = Mathf.RoundToInt(Mathf.Abs(face / 360f * 34f));
+            int frame = Mathf.RoundToInt(Mathf.Abs(face / 360f * 34f));
             if (self.player.sleepCurlUp > 0f)
             {
-                num = 7;
+                frame = 7;
                 // When sleeping, the frame goes from 7 toward 4 as sleepCurlUp rises, then is
                 // clamped to 0..8.
-                num = Custom.IntClamp((int)Mathf.Lerp(num, 4f, self.player.sleepCurlUp), 0, 8);
+                frame = Custom.IntClamp((int)Mathf.Lerp(frame, 4f, self.player.sleepCurlUp), 0, 8);
             }
 
             if (self.player.sleepCurlUp > 0f)
                 ;
-            else if (self.owner.room != null && self.owner.EffectiveRoomGravity == 0f) num = 0;
+            else if (self.owner.room != null && self.owner.EffectiveRoomGravity == 0f) frame = 0;
             else if (self.player.Consious)
             {
                 if ((self.player.bodyMode == Player.BodyModeIndex.Stand && self.player.input[0].x != 0) || self.player.bodyMode == Player.BodyModeIndex.Crawl)
                 {
                     if (self.player.bodyMode == Player.BodyModeIndex.Crawl)
                     {
-                        num = 7;
+                        frame = 7;
                     }
                     else
                     {
-                        num = 6;
+                        frame = 6;
                     }
                 }
             }
             else
-                num = 0;
+                frame = 0;
 
-            (sLeaser.sprites[quirrel.hoodIndex] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName($"QuirrelHeadA" + num);
+            (sLeaser.sprites[quirrel.hoodIndex] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("QuirrelHeadA" + frame);
 
             var hood = sLeaser.sprites[quirrel.hoodIndex];
             var head = sLeaser.sprites[3];
@@ -193,27 +193,27 @@ namespace Selroza.QuirrelCat.code.Quirrel
             // The tail crust starts a quarter of the way from the hip chunk toward the torso
             // chunk.
             Vector2 lastPos = (drawPosition2 * 3f + drawPosition) / 4f;
-            float num = 1f - 0.2f * self.malnourished;
-            float num2 = 6f;
+            float widthScale = 1f - 0.2f * self.malnourished;
+            float lastRad = 6f;
             // Four tail segments of four vertices each; the last one puts only a single tip vertex
             // at index 14.
             for (int i = 0; i < 4; i++)
             {
                 Vector2 posVect = Vector2.Lerp(self.tail[i].lastPos, self.tail[i].pos, timeStacker);
-                Vector2 normalized = (posVect - lastPos).normalized;
-                Vector2 vector4 = Custom.PerpendicularVector(normalized);
-                float num4 = Vector2.Distance(posVect, lastPos) / 5f;
+                Vector2 dir = (posVect - lastPos).normalized;
+                Vector2 perp = Custom.PerpendicularVector(dir);
+                float overlap = Vector2.Distance(posVect, lastPos) / 5f;
                 if (i == 0)
                 {
-                    num4 = 0f;
+                    overlap = 0f;
                 }
 
-                tailCrust.MoveVertice(i * 4, lastPos - vector4 * num2 * num + normalized * num4 - camPos);
-                tailCrust.MoveVertice(i * 4 + 1, lastPos + vector4 * num2 * num + normalized * num4 - camPos);
+                tailCrust.MoveVertice(i * 4, lastPos - perp * lastRad * widthScale + dir * overlap - camPos);
+                tailCrust.MoveVertice(i * 4 + 1, lastPos + perp * lastRad * widthScale + dir * overlap - camPos);
                 if (i < 3)
                 {
-                    tailCrust.MoveVertice(i * 4 + 2, posVect - vector4 * self.tail[i].StretchedRad * num - normalized * num4 - camPos);
-                    tailCrust.MoveVertice(i * 4 + 3, posVect + vector4 * self.tail[i].StretchedRad * num - normalized * num4 - camPos);
+                    tailCrust.MoveVertice(i * 4 + 2, posVect - perp * self.tail[i].StretchedRad * widthScale - dir * overlap - camPos);
+                    tailCrust.MoveVertice(i * 4 + 3, posVect + perp * self.tail[i].StretchedRad * widthScale - dir * overlap - camPos);
                 }
                 else
                 {
@@ -222,44 +222,44 @@ namespace Selroza.QuirrelCat.code.Quirrel
 
                 // The next segment's near edge uses this segment's radius, so neighbouring quads
                 // share width.
-                num2 = self.tail[i].StretchedRad;
+                lastRad = self.tail[i].StretchedRad;
                 lastPos = posVect;
             }
 
-            float num9 = tailTexture.uvTopLeft.y - tailTexture.uvBottomLeft.y;
-            // For 15 UV vertices, num10 is 6 and num11 is 7, giving divisors of 14 for even and 12
+            float textureHeight = tailTexture.uvTopLeft.y - tailTexture.uvBottomLeft.y;
+            // For 15 UV vertices, oddSteps is 6 and evenSteps is 7, giving divisors of 14 for even and 12
             // for odd vertices.
-            int num10 = tailCrust.UVvertices.Length - 2;
-            num10 /= 2;
-            var num11 = num10 + 1;
-            float num14 = 0f;
+            int oddSteps = tailCrust.UVvertices.Length - 2;
+            oddSteps /= 2;
+            var evenSteps = oddSteps + 1;
+            float u = 0f;
             for (int j = 0; j < tailCrust.UVvertices.Length; j++)
             {
-                bool flag5 = j % 2 == 0;
-                Vector2 vector5 = Vector2.zero;
-                vector5.x = Mathf.Lerp(tailTexture.uvBottomLeft.x, tailTexture.uvTopRight.x, num14);
+                bool even = j % 2 == 0;
+                Vector2 uv = Vector2.zero;
+                uv.x = Mathf.Lerp(tailTexture.uvBottomLeft.x, tailTexture.uvTopRight.x, u);
                 // Even vertices sample the quarter line and odd ones the three-quarter line of the
                 // texture, both shifted by a quarter of movelength so the pattern slides as the
                 // tail bends.
-                vector5.y = Mathf.Lerp(tailTexture.uvBottomLeft.y + 0.25f * num9, tailTexture.uvBottomLeft.y + 0.75f * num9, (!flag5) ? 1f : 0f) + 0.25f * quirrel.movelength;
+                uv.y = Mathf.Lerp(tailTexture.uvBottomLeft.y + 0.25f * textureHeight, tailTexture.uvBottomLeft.y + 0.75f * textureHeight, (!even) ? 1f : 0f) + 0.25f * quirrel.movelength;
 
-                int var14;
-                float num15;
-                if (flag5)
+                int index;
+                float divisor;
+                if (even)
                 {
-                    var14 = j;
-                    num15 = 2f * (float)num11;
+                    index = j;
+                    divisor = 2f * (float)evenSteps;
                 }
                 else
                 {
-                    var14 = j - 1;
-                    num15 = 2f * (float)num10;
+                    index = j - 1;
+                    divisor = 2f * (float)oddSteps;
                 }
 
-                // num14 is set after vector5 uses it, so every U coordinate comes from the
+                // u is set after uv uses it, so every U coordinate comes from the
                 // previous vertex's index.
-                num14 = var14 / num15;
-                tailCrust.UVvertices[j] = vector5;
+                u = index / divisor;
+                tailCrust.UVvertices[j] = uv;
             }
         }
     }
