@@ -175,11 +175,11 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
                 // Pushes the behavior so the delegate receives both the original comparison result
                 // and the oracle's state.
                 c.Emit(Mono.Cecil.Cil.OpCodes.Ldarg_0);
-                c.EmitDelegate<Func<bool, SSOracleBehavior, bool>>((bool flag, SSOracleBehavior result) =>
+                c.EmitDelegate<Func<bool, SSOracleBehavior, bool>>((bool isGourmand, SSOracleBehavior behavior) =>
                 {
                     // ORs in the Quirrel check, so the original Gourmand result is kept and
                     // Quirrel additionally passes.
-                    return (result.oracle.room.game.StoryCharacter == Quirrel.Quirrel.QuirrelName) || flag;
+                    return (behavior.oracle.room.game.StoryCharacter == Quirrel.Quirrel.QuirrelName) || isGourmand;
                 });
             }
         }
@@ -294,15 +294,15 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
                     // counter is still raised every time so later meetings skip it.
                     if(oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SSaiConversationsHad == 0)
                     {
-                        bool maskHaveQuirrel = false;
-                        foreach(var a in oracle.room.game.Players)
+                        bool quirrelHasMask = false;
+                        foreach(var abPlayer in oracle.room.game.Players)
                         {
-                            if (a.realizedCreature is Player player && player.Quirrels().WearMask && player.room == oracle.room)
+                            if (abPlayer.realizedCreature is Player player && player.Quirrels().WearMask && player.room == oracle.room)
                             {
-                                maskHaveQuirrel = true;
+                                quirrelHasMask = true;
                             }
                         }
-                        if (maskHaveQuirrel)
+                        if (quirrelHasMask)
                         {
                             owner.NewAction(Get_Quirrel_Mask);
                             owner.InitateConversation(Enums.FP_Quirrel_AndMask_FristMeet, this);
@@ -330,12 +330,12 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
                         if (mask.grabbedBy.Count > 0)
                         {
                             // Releases in reverse because Release removes entries from grabbedBy.
-                            for (int num2 = mask.grabbedBy.Count - 1; num2 >= 0; num2--)
+                            for (int i = mask.grabbedBy.Count - 1; i >= 0; i--)
                             {
-                                mask.grabbedBy[num2].Release();
+                                mask.grabbedBy[i].Release();
                             }
                             mask.firstChunk.vel.y = 7f;
-                            for (int num3 = 0; num3 < 7; num3++)
+                            for (int i = 0; i < 7; i++)
                             {
                                 oracle.room.AddObject(new Spark(mask.firstChunk.pos, RWCustom.Custom.RNV() * UnityEngine.Mathf.Lerp(4f, 16f, UnityEngine.Random.value), UnityEngine.Color.white, null, 9, 40));
                             }
@@ -382,7 +382,7 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
             if (ModManager.CoopAvailable && self.timeSinceSeenPlayer < 5)
             {
                 Player rescuePlayer = null;
-                var RescueCounter = 0;
+                var rescueCounter = 0;
                 foreach (var player in self.oracle.room.game.NonPermaDeadPlayers.Where(x => x.Room != self.oracle.room.abstractRoom).Select(x => x.realizedCreature as Player).OrderBy(x => x.slugOnBack != null))
                 {
                     if (player.slugOnBack != null) player.slugOnBack.DropSlug();
@@ -391,8 +391,8 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
                     try
                     {
                         // Players arriving from SS_D07 are placed at node 1, all others at node 0.
-                        var num0 = (player.room.abstractRoom.name == "SS_D07") ? 1 : 0;
-                        WorldCoordinate pos = self.oracle.room.LocalCoordinateOfNode(num0);
+                        var node = (player.room.abstractRoom.name == "SS_D07") ? 1 : 0;
+                        WorldCoordinate pos = self.oracle.room.LocalCoordinateOfNode(node);
                         JollyCoop.JollyCustom.MovePlayerWithItems(player, player.room, self.oracle.room.abstractRoom.name, pos);
                         var offset = UnityEngine.Vector2.down;
                         for (int j = 0; j < player.bodyChunks.Length; j++)
@@ -402,7 +402,7 @@ namespace Selroza.QuirrelCat.code.OrcaleHook
                             player.bodyChunks[j].HardSetPosition(self.oracle.room.MiddleOfTile(pos) - offset * (-0.5f + j) * 5f);
                             player.bodyChunks[j].vel = (offset * 2f);
                         }
-                        RescueCounter++;
+                        rescueCounter++;
                     }
                     catch (Exception ex) { JollyCoop.JollyCustom.Log("Failed to move player " + ex, true); }
                     

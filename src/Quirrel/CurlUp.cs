@@ -18,9 +18,9 @@ namespace Selroza.QuirrelCat.code.Quirrel
             Quirrel quirrel;
             if (self.isQuirrel(out quirrel))
             {
-                var state = self.bodyMode == Player.BodyModeIndex.Stand || self.bodyMode == Player.BodyModeIndex.Crawl || self.animation == Player.AnimationIndex.Roll;
-                var condition = self.input[0].downDiagonal != 0;
-                if (state && condition)
+                var rollPose = self.bodyMode == Player.BodyModeIndex.Stand || self.bodyMode == Player.BodyModeIndex.Crawl || self.animation == Player.AnimationIndex.Roll;
+                var downDiagonalHeld = self.input[0].downDiagonal != 0;
+                if (rollPose && downDiagonalHeld)
                 {
                     quirrel.curlUpCount++;
                 }

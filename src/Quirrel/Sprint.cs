@@ -45,8 +45,8 @@ namespace Selroza.QuirrelCat.code.Quirrel
 
 
 			// Jump on its first frame while pickup is held, plus a direction, starts a dash.
-			bool input = self.input[0].jmp && !self.input[1].jmp && self.input[0].pckp;
-			if (self.Consious & input && quirrel.sprintCd <= 0 && self.input[0].analogueDir != Vector2.zero)
+			bool dashInput = self.input[0].jmp && !self.input[1].jmp && self.input[0].pckp;
+			if (self.Consious & dashInput && quirrel.sprintCd <= 0 && self.input[0].analogueDir != Vector2.zero)
             {
 
 				// The cooldown only ticks down while on the ground, in low gravity or swimming, so
