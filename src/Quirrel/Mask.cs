@@ -45,24 +45,20 @@ namespace Selroza.QuirrelCat.code.Quirrel
 		
 		private static void VultureMask_Update(On.VultureMask.orig_Update orig, VultureMask self, bool eu)
         {
-			orig.Invoke(self, eu);
+			orig(self, eu);
 			if (self.maskGfx.maskType == QUIRREL)
 			{
 				// Only a held mask gets a persistent tracker, and only in story mode with key-item
 				// tracking on.
 				if (self.grabbedBy.Count > 0)
 				{
-					bool flag = ModManager.MMF;
-					if (flag)
+					if (ModManager.MMF)
 					{
-						bool flag2 = MoreSlugcats.MMF.cfgKeyItemTracking.Value;
-						if (flag2)
+						if (MoreSlugcats.MMF.cfgKeyItemTracking.Value)
 						{
-							bool flag3 = self.room.game.session is StoryGameSession;
-							if (flag3)
+							if (self.room.game.session is StoryGameSession)
 							{
-								bool flag4 = VultureMask.AbstractVultureMask.UsesAPersistantTracker(self.abstractPhysicalObject);
-								if (flag4)
+								if (VultureMask.AbstractVultureMask.UsesAPersistantTracker(self.abstractPhysicalObject))
 								{
 									(self.room.game.session as StoryGameSession).AddNewPersistentTracker(self.abstractPhysicalObject);
 								}
@@ -217,11 +213,11 @@ namespace Selroza.QuirrelCat.code.Quirrel
 
 		private static Player.ObjectGrabability Player_Grabability(On.Player.orig_Grabability orig, Player self, PhysicalObject obj)
 		{
-			Player.ObjectGrabability re = orig(self, obj);
+			Player.ObjectGrabability result = orig(self, obj);
 			if (!self.isQuirrel(out Quirrel quirrel))
-				return re;
+				return result;
 			// Once stored as the worn mask it cannot be grabbed again while stored.
-			return obj == quirrel.quirrelMask ? Player.ObjectGrabability.CantGrab : re;
+			return obj == quirrel.quirrelMask ? Player.ObjectGrabability.CantGrab : result;
 		}
 		private static void Player_GrabUpdate(On.Player.orig_GrabUpdate orig, Player self, bool eu)
 		{

@@ -35,15 +35,14 @@ namespace Selroza.QuirrelCat.code.Quirrel.Start
 		}
 		private static RainWorldGame.SetupValues RainWorld_LoadSetupValues(On.RainWorld.orig_LoadSetupValues orig, bool distributionBuild)
         {
-			var re =  orig(distributionBuild);
-			re.forcePrecycles = true;
-			return re;
+			var setup = orig(distributionBuild);
+			setup.forcePrecycles = true;
+			return setup;
 		}
 
 		private static void RoomSpecificScript_AddRoomSpecificScript(On.RoomSpecificScript.orig_AddRoomSpecificScript orig, Room room)
 		{
 			orig(room);
-			bool flag = !ModManager.MSC || (room.game.session is StoryGameSession && (room.game.session as StoryGameSession).saveState.cycleNumber < 2);
 			switch (room.abstractRoom.name)
 			{
 				case "SU_C01":
@@ -111,8 +110,7 @@ namespace Selroza.QuirrelCat.code.Quirrel.Start
 				VultureMask.AbstractVultureMask mask = new VultureMask.AbstractVultureMask(this.room.world, null, new WorldCoordinate(this.room.abstractRoom.index, 350 /*x*/, 13/*y*/,  0), this.room.game.GetNewID(), Mathf.RoundToInt(UnityEngine.Random.Range(0f, 100f)), false, false, "QuirrelMask");
 				this.room.abstractRoom.AddEntity(mask);
 				mask.RealizeInRoom();
-				PhysicalObject maskPhysical = mask.realizedObject;
-				player.SlugcatGrab(maskPhysical, 0);
+				player.SlugcatGrab(mask.realizedObject, 0);
 
 			}
 			Destroy();
@@ -162,8 +160,7 @@ namespace Selroza.QuirrelCat.code.Quirrel.Start
 					VultureMask.AbstractVultureMask mask = new VultureMask.AbstractVultureMask(owner.room.world, null, new WorldCoordinate(owner.room.abstractRoom.index, 350, 13, 0) , owner.room.game.GetNewID(), Mathf.RoundToInt(UnityEngine.Random.Range(0f, 100f)), false, false, "QuirrelMask");
 					owner.room.abstractRoom.AddEntity(mask);
 					mask.RealizeInRoom();
-					PhysicalObject maskPhysical = mask.realizedObject;
-					Player.SlugcatGrab(maskPhysical, 0);
+					Player.SlugcatGrab(mask.realizedObject, 0);
 				}
 			}
 
