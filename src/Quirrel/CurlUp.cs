@@ -40,8 +40,8 @@ namespace Selroza.QuirrelCat.code.Quirrel
                         self.rollCounter = 0;
                         // Lerp with 0.7 pulls x velocity most of the way toward 9 per input unit;
                         // with input x = 0 the roll starts by bleeding speed.
-                        self.bodyChunks[0].vel.x = Mathf.Lerp(self.bodyChunks[0].vel.x, 9f * (float)self.input[0].x, 0.7f);
-                        self.bodyChunks[1].vel.x = Mathf.Lerp(self.bodyChunks[1].vel.x, 9f * (float)self.input[0].x, 0.7f);
+                        self.bodyChunks[0].vel.x = Mathf.Lerp(self.bodyChunks[0].vel.x, 9f * self.input[0].x, 0.7f);
+                        self.bodyChunks[1].vel.x = Mathf.Lerp(self.bodyChunks[1].vel.x, 9f * self.input[0].x, 0.7f);
                         self.standing = false;
                     }
                     else

@@ -26,7 +26,7 @@ namespace Selroza.QuirrelCat.code.Quirrel
             FAtlasElement tailTexture = Futile.atlasManager.GetElementWithName("QuirrelTailTexture");
             float elementLength = tailTexture.uvTopRight.y - tailTexture.uvBottomLeft.y;
 
-            Vector2 bodyDir = (self.owner as Creature).bodyChunks[1].pos - (self.owner as Creature).bodyChunks[0].pos;
+            Vector2 bodyDir = self.owner.bodyChunks[1].pos - self.owner.bodyChunks[0].pos;
 
             bodyDir = bodyDir.normalized;
             Vector2 tailDir = (self.tail[1].pos - self.tail[0].pos).normalized;
@@ -155,7 +155,7 @@ namespace Selroza.QuirrelCat.code.Quirrel
             else
                 frame = 0;
 
-            (sLeaser.sprites[quirrel.hoodIndex] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("QuirrelHeadA" + frame);
+            sLeaser.sprites[quirrel.hoodIndex].element = Futile.atlasManager.GetElementWithName("QuirrelHeadA" + frame);
 
             var hood = sLeaser.sprites[quirrel.hoodIndex];
             var head = sLeaser.sprites[3];
@@ -248,12 +248,12 @@ namespace Selroza.QuirrelCat.code.Quirrel
                 if (even)
                 {
                     index = j;
-                    divisor = 2f * (float)evenSteps;
+                    divisor = 2f * evenSteps;
                 }
                 else
                 {
                     index = j - 1;
-                    divisor = 2f * (float)oddSteps;
+                    divisor = 2f * oddSteps;
                 }
 
                 // u is set after uv uses it, so every U coordinate comes from the

@@ -85,10 +85,10 @@ namespace Selroza.QuirrelCat.code.Quirrel.Start
 			// Not hooked in Hook, so this scene id is never matched from here.
 			if (self.sceneID.value == "quirrelcat_intro-3")
 			{
-				var count = (self as Menu.MenuScene).depthIllustrations.Count;
-				(self as Menu.MenuScene).depthIllustrations[count - 1].setAlpha = Custom.LerpMap(self.displayTime, 0.3f, 0.4f, 0, 1);
-				(self as Menu.MenuScene).depthIllustrations[count - 2].setAlpha = Custom.LerpMap(self.displayTime, 0.5f, 0.6f, 0, 1);
-				(self as Menu.MenuScene).depthIllustrations[count - 3].setAlpha = Custom.LerpMap(self.displayTime, 0.5f, 0.6f, 1, 0);
+				var count = self.depthIllustrations.Count;
+				self.depthIllustrations[count - 1].setAlpha = Custom.LerpMap(self.displayTime, 0.3f, 0.4f, 0, 1);
+				self.depthIllustrations[count - 2].setAlpha = Custom.LerpMap(self.displayTime, 0.5f, 0.6f, 0, 1);
+				self.depthIllustrations[count - 3].setAlpha = Custom.LerpMap(self.displayTime, 0.5f, 0.6f, 1, 0);
 
 			}
 		}
